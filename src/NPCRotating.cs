@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class NPCRotating : MonoBehaviour {
+
+    /// <summary>
+    /// Only the local yaw changes; pitch and roll stay as they are.
+    /// </summary>
+    public void MoveToThisAngel(int _f_angle)
+    {
+       
+        transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, _f_angle, transform.localEulerAngles.z);
+               
+    }
+}

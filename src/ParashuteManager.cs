@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Moves the parachute sideways from device tilt or arrow keys.
+/// </summary>
+public class ParashuteManager : MonoBehaviour {
+
+    Rigidbody _rb;
+    float RotateSpeed = 60f;
+    public Text _t_speed;
+
+    // Use this for initialization
+    void Start ()
+    {
+        _rb = GetComponent<Rigidbody>();
+    }
+	
+	// Update is called once per frame
+	void FixedUpdate ()
+    {
+
+        // Tilt is applied twice each step, once here on X and again below on X and Z.
+        ParashuteBehaviour();
+
+        // The same tilt value drives both X and Z, so tilting pushes diagonally.
+        _rb.AddForce(   ( Input.acceleration.x) * RotateSpeed , 0,
+            (Input.acceleration.x) * RotateSpeed);
+    }
+
+    void ParashuteBehaviour()
+    {
+        // All three branches add the same force; with zero tilt it adds nothing.
+        if (Input.acceleration.x > 0)
+        {
+            _rb.AddForce(Input.acceleration.x * RotateSpeed, 0, 0);
+
+        }
+        else if (Input.acceleration.x < 0)
+        {
+            _rb.AddForce(Input.acceleration.x * RotateSpeed, 0, 0);
+        }
+        else
+        {
+            _rb.AddForce(Input.acceleration.x * RotateSpeed, 0, 0);
+
+            
+        }
+        if (Input.GetKey(KeyCode.LeftArrow))
+        {
+            // Keys push at a fixed 2 × RotateSpeed = 120 force units for editor testing.
+            _rb.AddForce(-2 * RotateSpeed, 0, 0);
+        }
+        if (Input.GetKey(KeyCode.RightArrow))
+        {
+            _rb.AddForce( 2 * RotateSpeed, 0, 0);
+        }
+        if (Input.GetKey(KeyCode.UpArrow))
+        {
+            _rb.AddForce(0, 0, 2 * RotateSpeed);
+        }
+        if (Input.GetKey(KeyCode.DownArrow))
+        {
+            _rb.AddForce( 0, 0, -2 * RotateSpeed);
+        }
+    }
+}

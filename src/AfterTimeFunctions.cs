@@ -26,7 +26,7 @@ public class AfterTimeFunctions : MonoBehaviour
 		StartCoroutine ("ActivateTheseOne", Delay);
 	}
 
-	public IEnumerator ActivateTheseOne (int delay)
+	public IEnumerator ActivateTheseOne (float delay)
 	{
 		// Waits in scaled game time, so a timeScale of zero holds the event back.
 		yield return new WaitForSeconds (delay);

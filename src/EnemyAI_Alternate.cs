@@ -501,7 +501,7 @@ public class EnemyAI_Alternate : MonoBehaviour
     {
         // Runs on every hit, lethal or not.
         if (levelFailIfKilled) {
-            gameManager.StartCoroutine ("LevelFailed", 1.0f);
+            gameManager.StartCoroutine ("LevelFailed", 1);
         }
 
         animator.SetBool ("StartAnim", false);

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.Effects;
 using UnityEngine.UI;
 using UnityStandardAssets.Utility;
 using EVP;
@@ -82,6 +81,7 @@ public class EnterCar : MonoBehaviour
 
     public void DriveMode(GameObject car, bool enter)
     {
+        UIController.carExitBtn = enter;
         if (enter)
         {
             gm.decreaseDrag();

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.Effects;
 using UnityEngine.UI;
 using UnityStandardAssets.Utility;
 
@@ -61,6 +60,7 @@ public class EnterRaft : MonoBehaviour
 
     public void DriveMode(GameObject car, bool enter)
     {
+        UIController.carExitBtn = enter;
         if (enter)
         {
 

@@ -23,7 +23,6 @@ public class HitCheck : MonoBehaviour
     public List<string> HitObjectTags;
 
     public int damage;
-    private Damage dmg;
 
     void Start ()
     {

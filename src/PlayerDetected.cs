@@ -52,7 +52,7 @@ public class PlayerDetected : MonoBehaviour {
 				_transform.parent.gameObject.SetActive(false);
 				break;
 			case VisionType.Camera:
-				GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailed", 1f);
+				GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailed", 1);
 				caughtText.SetActive(true);
 				// A camera that is also a walking character alerts its enemy AI too; a static
 				// camera only fails the level.
@@ -67,7 +67,7 @@ public class PlayerDetected : MonoBehaviour {
 				}
 				break;
 			case VisionType.RunOnSight:
-				GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailed", 2f);
+				GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelFailed", 2);
 				if (caughtText)
 				{
 					caughtText.SetActive(true);

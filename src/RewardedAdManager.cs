@@ -28,6 +28,7 @@ public class RewardedAdManager : MonoBehaviour
 	public void ShowRewardedAd(int type)
 	{
 		rewardType = (RewardType)type;
+		StartCoroutine(GiveReward());
 	}
 
 	/// <summary>

@@ -13,7 +13,7 @@ public class hintLoading : MonoBehaviour
   
     void Start()
     {
-        
+        StartCoroutine(ShowHints());
     }
 
     

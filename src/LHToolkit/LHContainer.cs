@@ -285,14 +285,14 @@ namespace LHToolkit {
 
 		public void LevelComplete() {
 			EnableOtherGUI();
-			// The coroutine is started by name on the GameManager, and 1f is passed as its single
+			// The coroutine is started by name on the GameManager, and 1 is passed as its single
 			// argument.
-			gameManager.StartCoroutine("LevelComplete", 1f);
+			gameManager.StartCoroutine("LevelComplete", 1);
 		}
 
 		public void LevelFail() {
 			EnableOtherGUI();
-			gameManager.StartCoroutine("LevelFailed", 1f);
+			gameManager.StartCoroutine("LevelFailed", 1);
 		}
 
 		[System.Serializable]

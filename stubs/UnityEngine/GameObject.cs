@@ -1,0 +1,284 @@
+// Stand-in for the game engine's GameObject: components, activation, tags, find and messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        internal bool keepOnLoad;
+        Transform transformValue;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool register)
+        {
+            this.name = name;
+            transformValue = new Transform();
+            AttachSilently(transformValue);
+            Engine.objects.Add(this);
+        }
+
+        public Transform transform { get { return transformValue; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool activeSelf { get { return activeSelfValue; } }
+        public bool activeInHierarchy
+        {
+            get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+        }
+        public bool isStatic { get; set; }
+        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+        public bool CompareTag(string tag) { return this.tag == tag; }
+
+        public void SetActive(bool value)
+        {
+            if (destroyed || value == activeSelfValue) return;
+            bool wasActive = activeInHierarchy;
+            activeSelfValue = value;
+            bool nowActive = activeInHierarchy;
+            if (wasActive == nowActive) return;
+            foreach (var go in Hierarchy().ToList())
+            {
+                if (go != this && !go.activeSelfValue) continue;
+                if (nowActive) go.Activate();
+                else go.Deactivate();
+            }
+        }
+
+        // this object and every descendant whose own chain to this object is active
+        internal IEnumerable<GameObject> Hierarchy()
+        {
+            yield return this;
+            foreach (Transform child in transform.ToList())
+                if (child.gameObject.activeSelfValue)
+                    foreach (var g in child.gameObject.Hierarchy()) yield return g;
+        }
+
+        internal void Activate()
+        {
+            foreach (var c in components.ToArray())
+            {
+                if (c.destroyed) continue;
+                if (!c.awoken) { c.awoken = true; Engine.Call(c, "Awake"); }
+                if (c is Behaviour b && b.enabledValue) Engine.Call(c, "OnEnable");
+            }
+        }
+
+        internal void Deactivate()
+        {
+            foreach (var c in components.ToArray())
+            {
+                if (c.destroyed) continue;
+                if (c is MonoBehaviour m) m.StopAllCoroutines();
+                if (c is Behaviour b && b.enabledValue && c.awoken) Engine.Call(c, "OnDisable");
+            }
+        }
+
+        internal void AwakeTree()
+        {
+            if (!activeInHierarchy) return;
+            foreach (var go in Hierarchy().ToList()) go.Activate();
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            var c = AddComponentSilently(type);
+            if (activeInHierarchy)
+            {
+                c.awoken = true;
+                Engine.Call(c, "Awake");
+                if (c is Behaviour b && b.enabledValue && !c.destroyed) Engine.Call(c, "OnEnable");
+            }
+            return c;
+        }
+
+        internal Component AddComponentSilently(Type type)
+        {
+            if (type == typeof(Transform) || type == typeof(RectTransform))
+            {
+                if (type == typeof(RectTransform) && !(transformValue is RectTransform)) SwapTransform(new RectTransform());
+                return transformValue;
+            }
+            var c = (Component)Activator.CreateInstance(type, true);
+            Serializer.FillDefaults(c);
+            AttachSilently(c);
+            return c;
+        }
+
+        void SwapTransform(RectTransform rect)
+        {
+            Transform old = transformValue;
+            rect.CopyFrom(old);
+            components[components.IndexOf(old)] = rect;
+            rect.gameObjectValue = this;
+            transformValue = rect;
+            old.destroyed = true;
+        }
+
+        void AttachSilently(Component c)
+        {
+            c.gameObjectValue = this;
+            c.name = name;
+            components.Add(c);
+        }
+
+        public override string name
+        {
+            get { return base.name; }
+            set { base.name = value; foreach (var c in components) c.BaseName(value); }
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var list = new List<T>();
+            Collect(list, includeInactive);
+            return list.ToArray();
+        }
+        void Collect<T>(List<T> list, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return;
+            foreach (var c in components) if (!c.destroyed && c is T t) list.Add(t);
+            foreach (Transform child in transform) child.gameObject.Collect(list, includeInactive);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.GetComponent<T>();
+                if (c != null && t.gameObject.activeInHierarchy) return c;
+            }
+            return default(T);
+        }
+        public T[] GetComponentsInParent<T>()
+        {
+            var list = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (var c in components.ToArray())
+            {
+                if (c.destroyed || !(c is MonoBehaviour)) continue;
+                if (Engine.Send(c, methodName, value)) received = true;
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var go in Hierarchy().ToList()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (var go in Engine.objects.ToArray())
+            {
+                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (name.Contains("/")) { if (go.PathMatches(name)) return go; }
+                else if (go.name == name) return go;
+            }
+            return null;
+        }
+        bool PathMatches(string path)
+        {
+            var parts = path.TrimStart('/').Split('/');
+            Transform t = transform;
+            for (int i = parts.Length - 1; i >= 0; i--)
+            {
+                if (t == null || t.name != parts[i]) return false;
+                t = t.parent;
+            }
+            return !path.StartsWith("/") || t == null;
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.objects.Where(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
+        }
+
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshRenderer>();
+            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>(); else go.AddComponent<BoxCollider>();
+            return go;
+        }
+    }
+
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+    // What the engine's serializer leaves in a new component: serialized arrays, lists, strings and
+    // [Serializable] class fields start empty, not null.
+    internal static class Serializer
+    {
+        internal static void FillDefaults(object target) { Fill(target, 0); }
+
+        static void Fill(object target, int depth)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly && !(target is Behaviour) && target is Object) break;
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    object v = Empty(f.FieldType, depth);
+                    if (v != null) f.SetValue(target, v);
+                }
+            }
+        }
+
+        static object Empty(Type type, int depth)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (depth < 7 && type.IsClass && !typeof(Object).IsAssignableFrom(type) && !type.IsAbstract
+                && type.GetCustomAttribute<SerializableAttribute>() != null && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object v = Activator.CreateInstance(type);
+                Fill(v, depth + 1);
+                return v;
+            }
+            return null;
+        }
+    }
+}

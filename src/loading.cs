@@ -82,6 +82,7 @@ public class loading : MonoBehaviour
     {
         disclaimer.SetActive(false);
         this.GetComponent<Image>().enabled = false;
+        Mainmenu.SetActive(true);
         // Start_MainMenu runs first so the level buttons are unlocked before level select shows.
         MainMenuController.MMC.Start_MainMenu();
         Mainmenu.GetComponent<MainMenuController>().LSPanel.SetActive(true);

@@ -95,6 +95,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name, false);
+            if (source.transform is RectTransform) go.AddComponentSilently(typeof(RectTransform));
             go.activeSelfValue = source.activeSelf;
             go.tag = source.tag;
             go.layer = source.layer;

@@ -145,6 +145,7 @@ namespace UnityEngine
                 case WaitForSeconds w: return Time.time >= waitUntil;
                 case Coroutine c: return c.done;
                 case AsyncOperation a: return a.isDone;
+                case CustomYieldInstruction c: return !c.keepWaiting;
                 default: return true;
             }
         }
@@ -180,18 +181,14 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        public float waitTime { get; set; }
         readonly float end;
-        public WaitForSecondsRealtime(float time) { waitTime = time; end = Time.realtimeSinceStartup + time; }
+        public WaitForSecondsRealtime(float time) { end = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < end; } }
     }
 

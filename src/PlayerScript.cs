@@ -474,8 +474,7 @@ public class PlayerScript : MonoBehaviour
         if (vtdc.currentHealth > 0 && saz.currentTarget)
         {
             _transform.LookAt(saz.currentTarget.transform);
-            if (saz.currentTarget.transform.localEulerAngles.y <= _transform.localEulerAngles.y + 90
-                    && saz.currentTarget.transform.localEulerAngles.y >= _transform.localEulerAngles.y - 90)
+            if (Mathf.Abs(Mathf.DeltaAngle(saz.currentTarget.transform.localEulerAngles.y, _transform.localEulerAngles.y)) <= 90)
             {
                 KnockOutAttackStart();
             }

@@ -133,7 +133,8 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Cast(start, end - start, 0f, (end - start).magnitude, out hit); }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { return Cast(origin, direction, radius, maxDistance, out hit); }
 
-        // colliders are boxes (BoxCollider: its size times scale) or spheres (the others) around their centres
+        // colliders are boxes (BoxCollider: its size times scale) or spheres (the others) around their centres;
+        // as in the engine, a ray that starts inside a collider does not hit it
         static bool Cast(Vector3 origin, Vector3 direction, float radius, float maxDistance, out RaycastHit hit)
         {
             hit = default(RaycastHit);
@@ -176,8 +177,8 @@ namespace UnityEngine
                     near = Math.Max(near, a); far = Math.Min(far, b);
                     if (near > far) return false;
                 }
-                if (far < 0f) return false;
-                distance = Math.Max(0f, near);
+                if (near < 0f) return false;
+                distance = near;
                 return true;
             }
             Vector3 ctr = t.position;
@@ -191,9 +192,9 @@ namespace UnityEngine
             distance = 0f;
             if (disc < 0f) return false;
             float sq = (float)Math.Sqrt(disc);
-            float t0 = -bq - sq, t1 = -bq + sq;
-            if (t1 < 0f) return false;
-            distance = Math.Max(0f, t0);
+            float t0 = -bq - sq;
+            if (t0 < 0f) return false;
+            distance = t0;
             return true;
         }
     }

@@ -119,13 +119,15 @@ namespace UnityEngine
 
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            // a script's serialized fields; a built-in component's settings, and whether it is enabled
+            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                if (t.Assembly == typeof(Object).Assembly && t != from.GetType() && (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform))) continue;
+                if (t == typeof(Transform)) continue;
+                bool builtIn = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (t == typeof(Behaviour) ? f.Name != "enabledValue" : !builtIn && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
                 }
             }

@@ -38,6 +38,7 @@ public class EnterCar : MonoBehaviour
             if(isLocked)
             {
                 uicontroller.EnterCarDoor_UI.SetActive(true);
+                uicontroller.LockPick_UI.SetActive(true);
                 uicontroller.LockPick_UI.GetComponent<CarDoorButton>().currentCar = gameObject;
                 uicontroller.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar = gameObject;
                 // A locked car keeps entry disabled until PickCarLock enables it.

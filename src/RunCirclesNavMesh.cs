@@ -27,7 +27,6 @@ public class RunCirclesNavMesh : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        destroy = false;
         previousWaypoint = 0;
         currentWaypoint = 0;
         nma.speed = speed;

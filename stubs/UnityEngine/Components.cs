@@ -361,10 +361,10 @@ namespace UnityEngine.AI
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destinationValue) : 0f; } }
         public Vector3 velocity { get; private set; }
 
-        // walks straight toward the destination at its speed
+        // walks straight toward the destination at its speed, stopping within its stopping distance
         void Update()
         {
-            if (!hasPath || isStopped) { velocity = Vector3.zero; return; }
+            if (!hasPath || isStopped || remainingDistance <= stoppingDistance) { velocity = Vector3.zero; return; }
             Vector3 before = transform.position;
             transform.position = Vector3.MoveTowards(before, destinationValue, speed * Time.deltaTime);
             velocity = Time.deltaTime > 0f ? (transform.position - before) / Time.deltaTime : Vector3.zero;

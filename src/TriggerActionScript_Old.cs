@@ -40,7 +40,7 @@ public class TriggerActionScript_Old : MonoBehaviour
         {
             // Page 0 is shown on start, which needs at least one PointText entry. The panel's OK
             // button is always made clickable.
-            PointUI.transform.GetComponentInChildren<AutoType>().story = PointText[0];
+            PointUI.transform.GetComponentInChildren<AutoType>(true).story = PointText[0];
             PointUI.transform.Find("OK").GetComponent<Button>().interactable = true;
             PointUI.transform.Find("OK").GetComponent<Image>().raycastTarget = true;
             if (PointText.Length == 1)

@@ -27,7 +27,7 @@ public class VehicleTests : GameTest
 
     static Vector3 V(Component c) => c.GetComponent<Rigidbody>().velocity;
 
-    static void Near(Vector3 want, Vector3 got) => Assert.True((want - got).magnitude < 1e-3f, got.ToString("F3"));
+    static void Near(Vector3 want, Vector3 got) => Assert.True((want - got).magnitude < 1e-3f, got.ToString());
 
     // the level's GameManager, UIController, player and cameras, started, the intro over
     void Level()

@@ -37,7 +37,8 @@ public class PedestrianBehaviour : MonoBehaviour
 
     Transform NextNode(Transform node)
     {
-        if (!ParentNode || node.parent != ParentNode) return null;
-        return ParentNode.GetChild((node.GetSiblingIndex() + 1) % ParentNode.childCount);
+        for (int i = 0; ParentNode && i < ParentNode.childCount; i++)
+            if (ParentNode.GetChild(i) == node) return ParentNode.GetChild((i + 1) % ParentNode.childCount);
+        return null;
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the on-screen joystick package's TouchController: the stick's deflection from the player's touch.
+// Stand-in for the on-screen joystick package's TouchController: the stick's deflection from the player's touch
+// (the host sends OnMouseDown/OnMouseDrag/OnMouseUp with the mouse position set).
 using UnityEngine;
-using UnityEngine.EventSystems;
 
-public class TouchController : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
+public class TouchController : MonoBehaviour
 {
     // screen distance from the stick's centre (its position) that gives a full deflection
     public float radius = 100f;
@@ -15,10 +15,6 @@ public class TouchController : MonoBehaviour, IPointerDownHandler, IDragHandler,
         if (axisName == "Vertical") return axis.y;
         return 0f;
     }
-
-    public void OnPointerDown(PointerEventData eventData) { Touch(eventData.position); }
-    public void OnDrag(PointerEventData eventData) { Touch(eventData.position); }
-    public void OnPointerUp(PointerEventData eventData) { Release(); }
 
     void OnMouseDown() { Touch(Input.mousePosition); }
     void OnMouseDrag() { Touch(Input.mousePosition); }

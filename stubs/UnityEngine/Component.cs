@@ -21,19 +21,16 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return gameObject.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -53,34 +50,27 @@ namespace UnityEngine
                 Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            if (!gameObject.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-                return null;
-            }
-            var co = new Coroutine(this, routine, null);
-            coroutines.Add(co);
-            co.Step();
-            return co;
+            return Begin(routine, null);
         }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var routine = Engine.CallRoutine(this, methodName, value);
-            if (routine == null) return null;
+            return routine == null ? null : Begin(routine, methodName);
+        }
+
+        Coroutine Begin(IEnumerator routine, string methodName)
+        {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
@@ -103,12 +93,9 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var co in coroutines.ToArray()) co.Stop(); }
 
-        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + Math.Max(0f, time), -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + Math.Max(0f, time), repeatRate)); }
+        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + Math.Max(0f, time))); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.target == this && i.method == methodName); }
-        public bool IsInvoking() { return Engine.invokes.Any(i => i.target == this); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -195,7 +182,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
         internal bool enabledValue = true;
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        internal virtual float Extent(Vector3 axis) { return 0.5f; }
     }
     public class BoxCollider : Collider
     {
@@ -64,7 +62,6 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public string name { get { return gameObject.name; } }
         public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -80,7 +77,6 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
 
         static float Step { get { return Time.deltaTime; } }
         Vector3 Change(Vector3 force, ForceMode mode)
@@ -119,7 +115,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -205,13 +200,10 @@ namespace UnityEngine
     {
         internal string stateName;
         public float normalizedTime { get; set; }
-        public float length { get; set; }
         public bool IsName(string name) { return stateName == name || (stateName != null && stateName.EndsWith("." + name)); }
         /// <summary>The host builds the info it hands to a state script's callback.</summary>
-        public AnimatorStateInfo(string name, float normalizedTime) { stateName = name; this.normalizedTime = normalizedTime; length = 1f; }
+        public AnimatorStateInfo(string name, float normalizedTime) { stateName = name; this.normalizedTime = normalizedTime; }
     }
-
-    public class RuntimeAnimatorController : Object { }
 
     public class Animator : Behaviour
     {
@@ -221,7 +213,6 @@ namespace UnityEngine
         public float normalizedTime { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
@@ -287,10 +278,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; }
@@ -313,7 +300,6 @@ namespace UnityEngine
         Material materialValue;
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public Material material { get { return materialValue ?? (materialValue = new Material()); } set { materialValue = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get; set; } = new Material[0];
     }
     public class MeshRenderer : Renderer { }
@@ -355,20 +341,13 @@ namespace UnityEngine.AI
         bool hasPath;
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
-        public bool isStopped { get; set; }
-        public Vector3 destination { get { return destinationValue; } set { SetDestination(value); } }
         public bool SetDestination(Vector3 target) { destinationValue = target; hasPath = true; return true; }
-        public void ResetPath() { hasPath = false; }
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destinationValue) : 0f; } }
-        public Vector3 velocity { get; private set; }
-
         // walks straight toward the destination at its speed, stopping within its stopping distance
         void Update()
         {
-            if (!hasPath || isStopped || remainingDistance <= stoppingDistance) { velocity = Vector3.zero; return; }
-            Vector3 before = transform.position;
-            transform.position = Vector3.MoveTowards(before, destinationValue, speed * Time.deltaTime);
-            velocity = Time.deltaTime > 0f ? (transform.position - before) / Time.deltaTime : Vector3.zero;
+            if (!hasPath || remainingDistance <= stoppingDistance) return;
+            transform.position = Vector3.MoveTowards(transform.position, destinationValue, speed * Time.deltaTime);
         }
     }
 }

@@ -22,8 +22,8 @@ namespace UnityEngine
 
         internal sealed class Invocation
         {
-            internal readonly MonoBehaviour target; internal readonly string method; internal float due; internal readonly float repeat;
-            internal Invocation(MonoBehaviour target, string method, float due, float repeat) { this.target = target; this.method = method; this.due = due; this.repeat = repeat; }
+            internal readonly MonoBehaviour target; internal readonly string method; internal readonly float due;
+            internal Invocation(MonoBehaviour target, string method, float due) { this.target = target; this.method = method; this.due = due; }
         }
 
         /// <summary>Says how the objects of scene <paramref name="index"/> are made when it loads.</summary>
@@ -36,7 +36,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.held.Add(key); Input.down.Add(key); }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
         public static void SetAcceleration(Vector3 tilt) { Input.acceleration = tilt; }
-        public static void SetMouseButton(int button, bool held) { if (held) Input.buttons.Add(button); else Input.buttons.Remove(button); }
 
         /// <summary>Runs frames of <paramref name="frameSeconds"/> each until <paramref name="seconds"/> of real time have passed.</summary>
         public static void Run(float seconds, float frameSeconds = 0.1f)
@@ -68,7 +67,7 @@ namespace UnityEngine
             {
                 if (inv.due > Time.time + 1e-5f) continue;
                 if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeat > 0f) inv.due += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (!Send(inv.target, inv.method, null)) Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
             }
             foreach (var b in Behaviours()) if (b.started && Live(b)) Call(b, "LateUpdate");
@@ -212,11 +211,8 @@ namespace UnityEngine
         internal static bool inFixed;
         public static float time { get { return timeValue; } }
         public static float deltaTime { get { return deltaTimeValue; } }
-        public static float fixedDeltaTime { get { return deltaTimeValue; } set { } }
-        public static float unscaledDeltaTime { get { return unscaledDeltaTimeValue; } }
         public static float unscaledTime { get { return realtime; } }
         public static float realtimeSinceStartup { get { return realtime; } }
-        public static float timeSinceLevelLoad { get { return timeValue; } }
         public static int frameCount { get { return frameCountValue; } }
         public static float timeScale { get; set; } = 1f;
         internal static void Reset() { timeValue = deltaTimeValue = unscaledDeltaTimeValue = realtime = 0f; frameCountValue = 0; timeScale = 1f; }
@@ -226,14 +222,11 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        internal static readonly HashSet<int> buttons = new HashSet<int>();
         public static Vector3 mousePosition { get; internal set; }
         public static Vector3 acceleration { get; internal set; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetMouseButton(int button) { return buttons.Contains(button); }
-        public static int touchCount { get { return 0; } }
-        internal static void Reset() { held.Clear(); down.Clear(); buttons.Clear(); mousePosition = Vector3.zero; acceleration = Vector3.zero; }
+        internal static void Reset() { held.Clear(); down.Clear(); mousePosition = Vector3.zero; acceleration = Vector3.zero; }
     }
 
     public enum KeyCode
@@ -254,27 +247,16 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static void SetString(string key, string value) { values[key] = value; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
@@ -284,16 +266,11 @@ namespace UnityEngine
         public static bool quitRequested { get; private set; }
         public static readonly List<string> screenshots = new List<string>();
         public static int loadedLevel { get { return loadedLevelValue; } }
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static int targetFrameRate { get; set; }
         public static void OpenURL(string url) { lastURL = url; }
         public static void Quit() { quitRequested = true; }
         public static void CaptureScreenshot(string filename, int superSize) { screenshots.Add(filename); }
         internal static void Reset() { loadedLevelValue = 0; lastURL = null; quitRequested = false; screenshots.Clear(); }
     }
-
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
 
     public static class Screen
     {
@@ -313,8 +290,9 @@ namespace UnityEngine
         public static void Vibrate() { vibrations++; }
     }
 
-    public static class Cursor { public static bool visible { get; set; } = true; public static CursorLockMode lockState { get; set; } }
-    public enum CursorLockMode { None, Locked, Confined }
+
+
+    public static class Cursor { public static bool visible { get; set; } = true; }
 
     public static class RenderSettings { public static Color ambientLight { get; set; } = Color.white; }
 
@@ -324,11 +302,7 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; }
         public static readonly List<string> drawn = new List<string>();
         public static void DrawCube(Vector3 center, Vector3 size) { drawn.Add("Cube " + center + " " + size); }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { drawn.Add("WireCube " + center + " " + size); }
         public static void DrawRay(Vector3 from, Vector3 direction) { drawn.Add("Ray " + from + " " + direction); }
-        public static void DrawLine(Vector3 from, Vector3 to) { drawn.Add("Line " + from + " " + to); }
-        public static void DrawSphere(Vector3 center, float radius) { drawn.Add("Sphere " + center + " " + radius); }
-        public static void DrawWireSphere(Vector3 center, float radius) { drawn.Add("WireSphere " + center + " " + radius); }
         internal static void Reset() { color = Color.white; matrix = default(Matrix4x4); drawn.Clear(); }
     }
 
@@ -347,25 +321,14 @@ namespace UnityEngine
         }
         /// <summary>The host names a user layer, as a project's tag manager does.</summary>
         public static void Define(string layerName, int index) { hostLayers[layerName] = index; }
-        public static int GetMask(params string[] names) { int m = 0; foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get { return Application.loadedLevel; } }
-        public string name { get { return "Scene" + buildIndex; } }
-    }
-
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() { return new Scene(); }
         public static void LoadScene(int sceneBuildIndex) { Engine.pendingScene = sceneBuildIndex; }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             LoadScene(sceneBuildIndex);

@@ -5,15 +5,11 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
     public class BaseEventData { }
     public class PointerEventData : BaseEventData
     {
         public GameObject pointerDrag { get; set; }
-        public Vector2 position { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour { }
@@ -35,7 +31,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform { get { return gameObject.AddComponent<RectTransform>(); } }
     }
     public abstract class MaskableGraphic : Graphic { }
 
@@ -59,9 +54,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        float valueField;
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public float value { get { return valueField; } set { valueField = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value { get; set; }
     }
 }

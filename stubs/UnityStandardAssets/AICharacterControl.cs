@@ -18,10 +18,6 @@ namespace UnityStandardAssets.Characters.ThirdPerson
         void Update()
         {
             SendAgent();
-            NavMeshAgent agent = GetComponent<NavMeshAgent>();
-            ThirdPersonCharacter character = GetComponent<ThirdPersonCharacter>();
-            if (agent && agent.enabled && character && character.enabled)
-                character.Move(agent.remainingDistance > agent.stoppingDistance ? agent.velocity : Vector3.zero);
         }
 
         void SendAgent()

@@ -1,17 +1,9 @@
-// Stand-in for Unity Standard Assets' ThirdPersonCharacter: animates the character from the movement it is given.
+// Stand-in for Unity Standard Assets' ThirdPersonCharacter: the character that the AI control moves; the scripts only switch it on and off.
 using UnityEngine;
 
 namespace UnityStandardAssets.Characters.ThirdPerson
 {
     public class ThirdPersonCharacter : MonoBehaviour
     {
-        public void Move(Vector3 move)
-        {
-            Animator animator = GetComponent<Animator>();
-            if (!animator) return;
-            Vector3 local = transform.InverseTransformDirection(move);
-            animator.SetFloat("Forward", local.z);
-            animator.SetFloat("Turn", Mathf.Atan2(local.x, local.z));
-        }
     }
 }

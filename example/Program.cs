@@ -20,12 +20,12 @@ public static class Program
         Show("splash");
         Engine.Run(1f);
         Show("disclaimer");
-        Engine.Run(5f);
+        Engine.Run(5.5f);
         Show("main menu");
 
         Console.WriteLine("> tap Play");
         menu.PlayButton();
-        Engine.Run(2f);
+        Engine.Run(2.5f);
         Show("level select");
 
         Console.WriteLine("> tap level 1");
@@ -67,7 +67,7 @@ public static class Program
     static void BuildMenuScene()
     {
         var canvas = Make("Canvas").transform;
-        var fade = Panel("FadePanel", canvas);
+        var fade = Panel("FadePanel", canvas, true);
         fade.AddComponent<PlayUIAnim>();
         var disclaimer = Make("Disclaimer", canvas);
         Make("Text", disclaimer.transform).AddComponent<Text>().text = "This game is a work of fiction.";
@@ -140,7 +140,7 @@ public static class Program
         var uiObject = Make("UI", canvas, false);
         uiObject.AddComponent<AudioSource>();
         ui = uiObject.AddComponent<UIController>();
-        ui.FadePanel = Panel("FadePanel", canvas);
+        ui.FadePanel = Panel("FadePanel", canvas, true);
         ui.Tutorial_Intro_Panel = Panel("TutorialIntro", canvas);
         ui.cash_text_UI = Make("Cash", canvas);
         ui.cash_text_UI.AddComponent<Text>();
@@ -165,7 +165,7 @@ public static class Program
         Console.WriteLine("[" + step + "] scene " + Application.loadedLevel + ", t=" + Time.realtimeSinceStartup.ToString("0.0")
             + "s, time scale " + Time.timeScale + ", showing: " + string.Join(", ", open));
         var cash = GameObject.Find("Cash");
-        if (cash != null) Console.WriteLine("  cash: " + cash.GetComponent<Text>().text
+        if (cash != null) Console.WriteLine("  level " + MainMenuController.currentLevel + ", cash: " + cash.GetComponent<Text>().text
             + ", camera distance: " + GameObject.Find("PlayerCamera").GetComponent<v3rdPersonCamera>().lerpState.defaultDistance
             + ", player camera on: " + GameObject.Find("PlayerCamera").GetComponent<Camera>().enabled);
         if (menu != null && GameObject.Find("LSPanel") != null)

@@ -15,11 +15,11 @@ public class EasyTween : MonoBehaviour
     GameObject Panel { get { return panel ? panel : gameObject; } }
     float Now { get { return unscaledTime ? Time.unscaledTime : Time.time; } }
 
-    // each call turns the animation round: a closed (or hidden) panel opens, an open one closes
+    // each call turns the animation round: a hidden (or closing) panel opens, a shown one closes
     public void OpenCloseObjectAnimation()
     {
         GameObject target = Panel;
-        opened = !(opened && target.activeSelf);
+        opened = !(target.activeSelf && (opened || !animating));
         if (opened) target.SetActive(true);
 
         animating = true;

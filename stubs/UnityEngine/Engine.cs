@@ -18,7 +18,6 @@ namespace UnityEngine
         internal static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
         internal static int? pendingScene;
         internal static AsyncOperation pendingLoad;
-        internal static event Action resetting;
 
         internal sealed class Invocation
         {
@@ -46,7 +45,6 @@ namespace UnityEngine
         /// <summary>One frame of the player loop, <paramref name="seconds"/> of real time long.</summary>
         public static void Step(float seconds)
         {
-            Time.unscaledDeltaTimeValue = seconds;
             Time.realtime += seconds;
             Time.deltaTimeValue = seconds * Time.timeScale;
             Time.timeValue += Time.deltaTimeValue;
@@ -54,11 +52,7 @@ namespace UnityEngine
 
             foreach (var b in Behaviours()) if (!b.started && Live(b)) { b.started = true; var r = Call(b, "Start") as IEnumerator; if (r != null && Live(b)) ((MonoBehaviour)b).StartCoroutine(r); }
             if (Time.timeScale > 0f)
-            {
-                Time.inFixed = true;
                 foreach (var b in Behaviours()) if (b.started && Live(b)) Call(b, "FixedUpdate");
-                Time.inFixed = false;
-            }
             foreach (var b in Behaviours()) if (b.started && Live(b)) Call(b, "Update");
             foreach (var b in Behaviours().OfType<MonoBehaviour>())
                 foreach (var co in b.coroutines.ToArray())
@@ -66,9 +60,8 @@ namespace UnityEngine
             foreach (var inv in invokes.ToArray())
             {
                 if (inv.due > Time.time + 1e-5f) continue;
-                if (inv.target.destroyed) { invokes.Remove(inv); continue; }
                 invokes.Remove(inv);
-                if (!Send(inv.target, inv.method, null)) Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
+                if (!inv.target.destroyed && !Send(inv.target, inv.method, null)) Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
             }
             foreach (var b in Behaviours()) if (b.started && Live(b)) Call(b, "LateUpdate");
             foreach (var pair in timedDestroy.ToArray())
@@ -200,22 +193,21 @@ namespace UnityEngine
             RenderSettings.ambientLight = Color.white;
             Cursor.visible = true;
             Gizmos.Reset();
-            resetting?.Invoke();
+            LayerMask.hostLayers.Clear();
         }
     }
 
     public static class Time
     {
-        internal static float timeValue, deltaTimeValue, unscaledDeltaTimeValue, realtime;
+        internal static float timeValue, deltaTimeValue, realtime;
         internal static int frameCountValue;
-        internal static bool inFixed;
         public static float time { get { return timeValue; } }
         public static float deltaTime { get { return deltaTimeValue; } }
         public static float unscaledTime { get { return realtime; } }
         public static float realtimeSinceStartup { get { return realtime; } }
         public static int frameCount { get { return frameCountValue; } }
         public static float timeScale { get; set; } = 1f;
-        internal static void Reset() { timeValue = deltaTimeValue = unscaledDeltaTimeValue = realtime = 0f; frameCountValue = 0; timeScale = 1f; }
+        internal static void Reset() { timeValue = deltaTimeValue = realtime = 0f; frameCountValue = 0; timeScale = 1f; }
     }
 
     public static class Input
@@ -254,9 +246,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
     }
 
     public static class Application
@@ -276,10 +266,9 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1024;
         public static int height { get; private set; } = 576;
-        public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        internal static void Reset() { width = 1024; height = 576; fullScreen = false; sleepTimeout = SleepTimeout.SystemSetting; }
+        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        internal static void Reset() { width = 1024; height = 576; sleepTimeout = SleepTimeout.SystemSetting; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -289,8 +278,6 @@ namespace UnityEngine
         public static int vibrations { get; internal set; }
         public static void Vibrate() { vibrations++; }
     }
-
-
 
     public static class Cursor { public static bool visible { get; set; } = true; }
 
@@ -306,13 +293,10 @@ namespace UnityEngine
         internal static void Reset() { color = Color.white; matrix = default(Matrix4x4); drawn.Clear(); }
     }
 
-    public struct LayerMask
+    public static class LayerMask
     {
         static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         internal static readonly Dictionary<string, int> hostLayers = new Dictionary<string, int>();
-        public int value;
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string layerName)
         {
             int i = Array.IndexOf(builtIn, layerName);

@@ -102,11 +102,8 @@ namespace UnityEngine
             AddForce(force, mode);
             AddTorque(Vector3.Cross(position - transform.position, force), mode);
         }
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += Change(torque, mode); }
-        public void AddRelativeTorque(Vector3 torque) { AddRelativeTorque(torque, ForceMode.Force); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-        public void AddRelativeTorque(float x, float y, float z) { AddRelativeTorque(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddRelativeTorque(float x, float y, float z) { AddTorque(transform.TransformDirection(new Vector3(x, y, z)), ForceMode.Force); }
     }
 
     public struct RaycastHit

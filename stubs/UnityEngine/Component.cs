@@ -14,8 +14,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return gameObjectValue; } }
         public Transform transform { get { return gameObjectValue.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public override string name { get { return gameObjectValue != null ? gameObjectValue.name : base.name; } set { if (gameObjectValue != null) gameObjectValue.name = value; else base.name = value; } }
-        internal void BaseName(string value) { }
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }

@@ -14,17 +14,16 @@ namespace UnityEngine
         Transform transformValue;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
             transformValue = new Transform();
             AttachSilently(transformValue);
             Engine.objects.Add(this);
+        }
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform { get { return transformValue; } }
@@ -45,10 +44,14 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             activeSelfValue = value;
             bool nowActive = activeInHierarchy;
-            if (wasActive == nowActive) return;
+            if (wasActive != nowActive) Propagate(nowActive);
+        }
+
+        // the hierarchy came on or went off: its components wake and enable, or disable
+        internal void Propagate(bool nowActive)
+        {
             foreach (var go in Hierarchy().ToList())
             {
-                if (go != this && !go.activeSelfValue) continue;
                 if (nowActive) go.Activate();
                 else go.Deactivate();
             }
@@ -58,19 +61,20 @@ namespace UnityEngine
         internal IEnumerable<GameObject> Hierarchy()
         {
             yield return this;
-            foreach (Transform child in transform.ToList())
+            foreach (Transform child in transform)
                 if (child.gameObject.activeSelfValue)
                     foreach (var g in child.gameObject.Hierarchy()) yield return g;
         }
 
-        internal void Activate()
+        void Activate()
         {
-            foreach (var c in components.ToArray())
-            {
-                if (c.destroyed) continue;
-                if (!c.awoken) { c.awoken = true; Engine.Call(c, "Awake"); }
-                if (c is Behaviour b && b.enabledValue) Engine.Call(c, "OnEnable");
-            }
+            foreach (var c in components.ToArray()) if (!c.destroyed) Wake(c);
+        }
+
+        static void Wake(Component c)
+        {
+            if (!c.awoken) { c.awoken = true; Engine.Call(c, "Awake"); }
+            if (c is Behaviour b && b.enabledValue && !c.destroyed) Engine.Call(c, "OnEnable");
         }
 
         internal void Deactivate()
@@ -83,22 +87,12 @@ namespace UnityEngine
             }
         }
 
-        internal void AwakeTree()
-        {
-            if (!activeInHierarchy) return;
-            foreach (var go in Hierarchy().ToList()) go.Activate();
-        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             var c = AddComponentSilently(type);
-            if (activeInHierarchy)
-            {
-                c.awoken = true;
-                Engine.Call(c, "Awake");
-                if (c is Behaviour b && b.enabledValue && !c.destroyed) Engine.Call(c, "OnEnable");
-            }
+            if (activeInHierarchy) Wake(c);
             return c;
         }
 
@@ -128,14 +122,7 @@ namespace UnityEngine
         void AttachSilently(Component c)
         {
             c.gameObjectValue = this;
-            c.name = name;
             components.Add(c);
-        }
-
-        public override string name
-        {
-            get { return base.name; }
-            set { base.name = value; foreach (var c in components) c.BaseName(value); }
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -228,15 +215,20 @@ namespace UnityEngine
     {
         internal static void FillDefaults(object target) { Fill(target, 0); }
 
+        // public or [SerializeField], and neither readonly nor [NonSerialized]
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+        }
+
         static void Fill(object target, int depth)
         {
             for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
-                if (t.Assembly == typeof(Object).Assembly && !(target is Behaviour) && target is Object) break;
+                if (t.Assembly == typeof(Object).Assembly) break;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!IsSerialized(f) || f.GetValue(target) != null) continue;
                     object v = Empty(f.FieldType, depth);
                     if (v != null) f.SetValue(target, v);
                 }

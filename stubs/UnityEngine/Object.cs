@@ -69,14 +69,7 @@ namespace UnityEngine
         static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType());
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, map);
             foreach (var pair in map.ToArray())
@@ -85,13 +78,13 @@ namespace UnityEngine
             clone.transform.SetParent(parent, false);
             if (position.HasValue) clone.transform.position = position.Value;
             if (rotation.HasValue) clone.transform.rotation = rotation.Value;
-            clone.AwakeTree();
+            if (clone.activeInHierarchy) clone.Propagate(true);
             return original is GameObject ? clone : map[original];
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name, false);
+            var go = new GameObject(source.name);
             if (source.transform is RectTransform) go.AddComponentSilently(typeof(RectTransform));
             go.activeSelfValue = source.activeSelf;
             go.tag = source.tag;
@@ -124,7 +117,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (t == typeof(Behaviour) ? f.Name != "enabledValue" : !builtIn && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (t == typeof(Behaviour) ? f.Name != "enabledValue" : !builtIn && !Serializer.IsSerialized(f)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
                 }
             }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        internal List<Transform> ToList() { return children.ToList(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -47,8 +46,7 @@ namespace UnityEngine
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             bool nowActive = gameObject.activeInHierarchy;
-            if (wasActive != nowActive)
-                foreach (var go in gameObject.Hierarchy().ToList()) { if (nowActive) go.Activate(); else go.Deactivate(); }
+            if (wasActive != nowActive) gameObject.Propagate(nowActive);
         }
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
@@ -58,7 +56,6 @@ namespace UnityEngine
             parentValue = p;
             if (p != null) p.children.Add(this);
         }
-
 
         public Transform Find(string n)
         {

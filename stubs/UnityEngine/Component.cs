@@ -144,8 +144,7 @@ namespace UnityEngine
             {
                 if (stack.Count == 0) { Stop(); return; }
                 IEnumerator top = stack.Peek();
-                bool more;
-                more = top.MoveNext();
+                bool more = top.MoveNext();
                 if (done) return;
                 if (!more) { stack.Pop(); continue; }
                 object y = top.Current;

@@ -67,7 +67,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     public class Rigidbody : Component
     {
@@ -78,32 +78,19 @@ namespace UnityEngine
         public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
 
-        static float Step { get { return Time.deltaTime; } }
-        Vector3 Change(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Impulse: return force / mass;
-                case ForceMode.VelocityChange: return force;
-                case ForceMode.Acceleration: return force * Step;
-                default: return force / mass * Step;
-            }
-        }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        // an impulse changes the velocity at once, a force over this step
+        Vector3 Change(Vector3 force, ForceMode mode) { return mode == ForceMode.Impulse ? force / mass : force / mass * Time.deltaTime; }
         public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += Change(force, mode); }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
         public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-        public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-        public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
+        public void AddRelativeForce(float x, float y, float z) { AddForce(transform.TransformDirection(new Vector3(x, y, z)), ForceMode.Force); }
+        public void AddForceAtPosition(Vector3 force, Vector3 position)
         {
-            AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - transform.position, force), mode);
+            AddForce(force, ForceMode.Force);
+            AddTorque(Vector3.Cross(position - transform.position, force));
         }
-        public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += Change(torque, mode); }
-        public void AddRelativeTorque(float x, float y, float z) { AddTorque(transform.TransformDirection(new Vector3(x, y, z)), ForceMode.Force); }
+        public void AddRelativeTorque(float x, float y, float z) { AddTorque(transform.TransformDirection(new Vector3(x, y, z))); }
+        void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += Change(torque, ForceMode.Force); }
     }
 
     public struct RaycastHit
@@ -118,10 +105,7 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get { return new Vector3(0f, -9.81f, 0f); } }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, Mathf.Infinity); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Cast(origin, direction, 0f, maxDistance, out hit); }
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out _); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Cast(origin, direction, 0f, Mathf.Infinity, out hit); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Cast(start, end - start, 0f, (end - start).magnitude, out hit); }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { return Cast(origin, direction, radius, maxDistance, out hit); }
 

@@ -206,11 +206,8 @@ namespace UnityEngine
         /// <summary>Whether a trigger is set and not yet used or reset.</summary>
         public bool IsTriggerSet(string name) { return parameters.TryGetValue(name, out var v) && "trigger".Equals(v); }
 
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; this.normalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime; }
+        public void Play(string stateName) { currentState = stateName; normalizedTime = 0f; }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(currentState, normalizedTime); }
 
         public Transform GetBoneTransform(HumanBodyBones bone)
@@ -263,16 +260,12 @@ namespace UnityEngine
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); }
     }
 
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
-        public Material() { }
-        public Material(Material source) { color = source.color; }
     }
 
     public class Renderer : Component
@@ -297,8 +290,11 @@ namespace UnityEngine
         readonly List<Vector3> positions = new List<Vector3>();
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public int positionCount { get { return positions.Count; } set { while (positions.Count < value) positions.Add(Vector3.zero); while (positions.Count > value) positions.RemoveAt(positions.Count - 1); } }
-        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetVertexCount(int count)
+        {
+            while (positions.Count < count) positions.Add(Vector3.zero);
+            while (positions.Count > count) positions.RemoveAt(positions.Count - 1);
+        }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public Vector3 GetPosition(int index) { return positions[index]; }

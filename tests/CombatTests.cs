@@ -400,8 +400,6 @@ public class CombatTests : GameTest
 
     static GameObject Off(string name, Transform parent = null) { var go = Make(name, parent); go.SetActive(false); return go; }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component { return Make(name, parent).AddComponent<T>(); }
-
     static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
 
     static void Touch(Component c, Component other) { c.SendMessage("OnTriggerEnter", other.GetComponent<Collider>()); }

@@ -18,9 +18,7 @@ public class ComponentTests : GameTest
         return c;
     }
 
-    static T Ui<T>(string name) where T : Component { return Make(name, null, typeof(T)).GetComponent<T>(); }
-
-    static Collider Body(string name, string tag = "Untagged") { var c = Ui<BoxCollider>(name); c.tag = tag; return c; }
+    static Collider Body(string name, string tag = "Untagged") { var c = Add<BoxCollider>(name); c.tag = tag; return c; }
 
     static System.Func<int> Count(UnityEvent e) { int n = 0; e.AddListener(() => n++); return () => n; }
 
@@ -128,7 +126,7 @@ public class ComponentTests : GameTest
     [Fact]
     public void HintShowsInTurnEvenWhilePausedOrAtRandom()
     {
-        System.Func<int, bool, hintLoading> hint = (i, inTurn) => Put<hintLoading>(h => { h.hints = new[] { "a", "b" }; h.hint_text = Ui<Text>("Hint").gameObject; h.isLinear = inTurn; h.hintsIndex = i; });
+        System.Func<int, bool, hintLoading> hint = (i, inTurn) => Put<hintLoading>(h => { h.hints = new[] { "a", "b" }; h.hint_text = Add<Text>("Hint").gameObject; h.isLinear = inTurn; h.hintsIndex = i; });
         System.Func<hintLoading, string> shown = h => h.hint_text.GetComponent<Text>().text;
         Time.timeScale = 0;
         var first = hint(-1, true);
@@ -193,7 +191,7 @@ public class ComponentTests : GameTest
         var player = new GameObject("Player");
         Put<GameManager>(g => { g.player = player; g.enabled = false; });
         var kid = new GameObject("Kid"); kid.transform.position = new Vector3(0, 0, 4);
-        var bar = Put<DistanceCalculate>(d => { d.kid = kid.transform; d.Bar_Fill = Ui<Image>("Fill"); d.distanceSlider = Ui<Slider>("Slider"); });
+        var bar = Put<DistanceCalculate>(d => { d.kid = kid.transform; d.Bar_Fill = Add<Image>("Fill"); d.distanceSlider = Add<Slider>("Slider"); });
         Run(0.1f);
         kid.transform.position = new Vector3(0, 0, 8);
         Run(0.1f);

@@ -32,6 +32,20 @@ public abstract class GameTest
         return go;
     }
 
+    // a scene object's component: the scene sets its fields before it wakes
+    protected static T Setup<T>(GameObject go, Action<T> set) where T : Component
+    {
+        bool active = go.activeSelf;
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        set(c);
+        go.SetActive(active);
+        return c;
+    }
+
+    // a new scene object holding one component
+    protected static T Add<T>(string name, Transform parent = null) where T : Component { return Make(name, parent).AddComponent<T>(); }
+
     // steps frames of 0.1 s until the seconds have passed
     protected static void Run(float seconds) { Engine.Run(seconds); }
 }

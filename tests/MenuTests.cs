@@ -24,17 +24,6 @@ public class MenuTests : GameTest
         return go;
     }
 
-    // the scene sets a component's fields before it wakes
-    static T Setup<T>(GameObject go, Action<T> set) where T : Component
-    {
-        bool active = go.activeSelf;
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        set(c);
-        go.SetActive(active);
-        return c;
-    }
-
     // shown: the menu object and its panel on, as the splash leaves them
     static MainMenuController Menu(bool shown = false)
     {

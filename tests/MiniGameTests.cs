@@ -28,23 +28,21 @@ public class MiniGameTests : GameTest
         return gm;
     }
 
-    static T Ui<T>(string name) where T : Component { return Make(name, null, typeof(T)).GetComponent<T>(); }
-
     static PointerEventData Drag(GameObject image) { return new PointerEventData { pointerDrag = image }; }
 
     [Fact]
     public void J36_CookingItemsDraggedOntoThePlateCompleteTheDrag()
     {
         Make("Camera", null, typeof(Camera)).tag = "MainCamera";
-        var cooking = Ui<Cooking_Controller>("Cooking");
+        var cooking = Add<Cooking_Controller>("Cooking");
         cooking.TotalItemsToDrag = 2;
         int done = 0;
         cooking.drag_Complete.AddListener(() => done++);
-        var plate = Ui<Drop_Object>("Plate");
+        var plate = Add<Drop_Object>("Plate");
         plate.cookingController = cooking;
         for (int i = 0; i < 2; i++)
         {
-            var item = Ui<Drag_Object>("Item");
+            var item = Add<Drag_Object>("Item");
             item.tag = "DragObject";
             item.canMove = true;
             item.axisToLock = Drag_Object.axis.y;
@@ -69,11 +67,11 @@ public class MiniGameTests : GameTest
     [Fact]
     public void Cooking_UntaggedItemsAndCountsPastTheTotalNeverComplete()
     {
-        var cooking = Ui<Cooking_Controller>("Cooking");
+        var cooking = Add<Cooking_Controller>("Cooking");
         cooking.TotalItemsToDrag = 1;
         int done = 0;
         cooking.drag_Complete.AddListener(() => done++);
-        var plate = Ui<Drop_Object>("Plate");
+        var plate = Add<Drop_Object>("Plate");
         plate.cookingController = cooking;
         var spoon = Make("Spoon", null, typeof(BoxCollider));
         plate.SendMessage("OnTriggerEnter", spoon.GetComponent<Collider>());
@@ -95,8 +93,8 @@ public class MiniGameTests : GameTest
         var steak = go.AddComponent<LerpMaterial>();
         steak.timeTakenDuringLerp = 2;
         steak.StartOnEnable = true;
-        steak.fillBar = Ui<Image>("Fill");
-        steak._Bar = Ui<Slider>("Bar");
+        steak.fillBar = Add<Image>("Fill");
+        steak._Bar = Add<Slider>("Bar");
         steak.cooking_sound = go.AddComponent<AudioSource>();
         int cooked = 0, failed = 0;
         steak._LerpCompleteEvent.AddListener(() => cooked++);
@@ -175,8 +173,8 @@ public class MiniGameTests : GameTest
             sp.gameButton[i] = Make("Button" + i, null, typeof(Image));
         }
         sp.status = Make("Status", null, typeof(Text));
-        sp.rightText = Ui<Text>("Right");
-        sp.errorText = Ui<Text>("Errors");
+        sp.rightText = Add<Text>("Right");
+        sp.errorText = Add<Text>("Errors");
         sp.levelUp = new GameObject("LevelUp");
         sp.levelUp.SetActive(false);
         sp.PianoPlay = new GameObject("PianoPlay");
@@ -290,7 +288,7 @@ public class MiniGameTests : GameTest
     // a panel with two drop places, each waiting for its own image
     static DropMe[] Panel(out DragToPanelManager manager)
     {
-        manager = Ui<DragToPanelManager>("Panel");
+        manager = Add<DragToPanelManager>("Panel");
         var drops = new DropMe[2];
         for (int i = 0; i < 2; i++)
         {

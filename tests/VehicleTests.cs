@@ -13,16 +13,6 @@ public class VehicleTests : GameTest
     GameManager gm;
     UIController ui;
 
-    // a scene object's component: fields set while the object is off, then on (Awake runs)
-    static T Add<T>(GameObject go, Action<T> set) where T : Component
-    {
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        set(c);
-        go.SetActive(true);
-        return c;
-    }
-
     static GameObject Off(GameObject go) { go.SetActive(false); return go; }
 
     static Vector3 V(Component c) => c.GetComponent<Rigidbody>().velocity;
@@ -34,14 +24,14 @@ public class VehicleTests : GameTest
     {
         var player = Make("Player", null, typeof(vThirdPersonMotor), typeof(CapsuleCollider));
         player.tag = "Player";
-        gm = Add<GameManager>(new GameObject("GameManager"), g =>
+        gm = Setup<GameManager>(new GameObject("GameManager"), g =>
         {
             g.player = player; g.hideTimerUI = true;
             g.player_Cam = Make("PlayerCamera", null, typeof(Camera), typeof(AudioListener), typeof(v3rdPersonCamera));
             g.car_Cam = Make("CarCamera", null, typeof(VehicleCameraController), typeof(SmoothFollow));
             g.minimapCam = Make("MinimapCamera", null, typeof(miniCameraScript), typeof(GUIManager));
         });
-        gm.uicontroller = ui = Add<UIController>(new GameObject("UIController"), u =>
+        gm.uicontroller = ui = Setup<UIController>(new GameObject("UIController"), u =>
         {
             u.Toturial = Make("Tutorial");
             u.FadePanel = Make("Fade", null, typeof(EasyTween));
@@ -68,7 +58,7 @@ public class VehicleTests : GameTest
     {
         var body = Make("Car", null, typeof(Rigidbody), typeof(AudioSource));
         body.GetComponent<Rigidbody>().isKinematic = true;
-        return Add<EnterCar>(Make("Door", body.transform, typeof(AudioSource)), c =>
+        return Setup<EnterCar>(Make("Door", body.transform, typeof(AudioSource)), c =>
         {
             c.isLocked = locked;
             if (hud) { c.enabledObjects_Enter = c.disabledObjects_Exit = new[] { hud }; c.disabledObjects_Enter = c.enabledObjects_Exit = new[] { walkUI }; }
@@ -140,7 +130,7 @@ public class VehicleTests : GameTest
     public void CarStopShowsDoorButtonOnlyWhileThePlayerCarIsInside()
     {
         var button = Off(Make("Door"));
-        var stop = Add<CarStop>(Make("Stop"), s => s.carDoorButton = button);
+        var stop = Setup<CarStop>(Make("Stop"), s => s.carDoorButton = button);
         var car = Thing("Car");
         stop.SendMessage("OnTriggerEnter", car);
         Assert.False(button.activeSelf);
@@ -158,8 +148,8 @@ public class VehicleTests : GameTest
         Make("CameraFollowTransform", raft.transform);
         var rower = Off(Make("Rower", raft.transform, typeof(Animator)));
         var stick = Off(Stick().gameObject).GetComponent<TouchController>();
-        Add<RaftController>(raft, r => { r.leftStick = stick; r.player = rower; r.splashAudio = new[] { new AudioClip() }; });
-        var seat = Add<EnterRaft>(Make("Seat", raft.transform), e =>
+        Setup<RaftController>(raft, r => { r.leftStick = stick; r.player = rower; r.splashAudio = new[] { new AudioClip() }; });
+        var seat = Setup<EnterRaft>(Make("Seat", raft.transform), e =>
         {
             e.gm = gm; e.uicontroller = ui; e.raftControllers = new[] { stick.gameObject };
             e.enabledObjects_Enter = e.disabledObjects_Exit = new[] { rower };
@@ -222,7 +212,7 @@ public class VehicleTests : GameTest
     {
         var ski = Make("Jetski", null, typeof(Rigidbody));
         ski.transform.position = new Vector3(0, -1, 0);
-        return Add<JetskiController>(ski, j =>
+        return Setup<JetskiController>(ski, j =>
         {
             j.jetskiMesh = Make("Mesh", ski.transform); j.leftController = stick;
             j.floatHeight = 2; j.jetSkiSpeed = 50; j.rotationFactor = 90;
@@ -265,7 +255,7 @@ public class VehicleTests : GameTest
             var go = Make("Wire", null, typeof(Rigidbody));
             go.transform.position = new Vector3(0, y, 0);
             go.GetComponent<Rigidbody>().velocity = Vector3.up;
-            return Add<FloatingWires>(go, w => { w.jetskiMesh = go; w.floatHeight = 2; w.bounceDamp = 0.5f; });
+            return Setup<FloatingWires>(go, w => { w.jetskiMesh = go; w.floatHeight = 2; w.bounceDamp = 0.5f; });
         }).ToArray();
         Engine.Step(0.1f);
 
@@ -278,7 +268,7 @@ public class VehicleTests : GameTest
     {
         var chute = Make("Parachute", null, typeof(Rigidbody), typeof(Animator), typeof(ParashuteManager));
         var canopy = Make("Canopy", chute.transform);
-        var feet = Add<BaseDetector>(Make("Feet", chute.transform), b => b._go_ParashuteFBX = canopy);
+        var feet = Setup<BaseDetector>(Make("Feet", chute.transform), b => b._go_ParashuteFBX = canopy);
         return (chute.GetComponent<ParashuteManager>(), feet, canopy);
     }
 
@@ -322,7 +312,7 @@ public class VehicleTests : GameTest
     {
         var prefabs = new[] { "CarA", "CarB" }.Select(n => Off(Make(n, null, typeof(PooledTrack)))).ToArray();
         foreach (var p in prefabs) p.GetComponent<PooledTrack>().trackSpeed = 30;
-        var pool = Add<TrafficPool>(Make("Traffic"), p => { p.objectsToPool = prefabs; p.amountToPool = 7; p.poolStartPos = Make("Start"); });
+        var pool = Setup<TrafficPool>(Make("Traffic"), p => { p.objectsToPool = prefabs; p.amountToPool = 7; p.poolStartPos = Make("Start"); });
         Engine.Step(0.1f);
         Assert.Equal("A B A B A B A", string.Join(" ", pool.pooledObjects.Select(o => o.name[3])));
 
@@ -344,7 +334,7 @@ public class VehicleTests : GameTest
         var target = Make("Target");
         target.transform.position = new Vector3(0, 1, 0);
         target.transform.eulerAngles = new Vector3(0, 90, 0);
-        var cam = Add<SmoothFollow>(Make("Cam"), f =>
+        var cam = Setup<SmoothFollow>(Make("Cam"), f =>
         {
             f.target = target.transform;
             foreach (var n in new[] { "rotationDamping", "heightDamping" })

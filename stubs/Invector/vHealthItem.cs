@@ -35,7 +35,7 @@ namespace Invector
         {
             if (!other.gameObject.CompareTag("Player")) return;
             playerInside = false;
-            GameManager gm = Manager();
+            GameManager gm = GameManager.GM;
             if (gm && gm.currentItem == this) gm.currentItem = null;
             if (buyButton) buyButton.SetActive(false);
             if (buyText) buyText.text = "";
@@ -51,15 +51,10 @@ namespace Invector
 
         void Offer()
         {
-            GameManager gm = Manager();
+            GameManager gm = GameManager.GM;
             if (gm) gm.currentItem = this;
             if (buyButton) buyButton.SetActive(true);
             if (buyText) buyText.text = item_cost + "$";
-        }
-
-        static GameManager Manager()
-        {
-            return GameManager.GM ? GameManager.GM : FindObjectOfType<GameManager>();
         }
     }
 }

@@ -465,7 +465,7 @@ public class EnemyAI_Alternate : MonoBehaviour
             NPCState = NPC_STATE.Idle_Watch;
             aicc.target = null;
             EnemyVision.SetActive (false);
-            foreach (PlayerDetected vision in EnemyVision.GetComponentsInChildren<PlayerDetected>()) {
+            foreach (PlayerDetected vision in EnemyVision.GetComponentsInChildren<PlayerDetected>(true)) {
                 vision.castLine = false;
             }
 
@@ -499,11 +499,6 @@ public class EnemyAI_Alternate : MonoBehaviour
 
     public void GetHit (int damage, bool showBlood = true)
     {
-        // Runs on every hit, lethal or not.
-        if (levelFailIfKilled) {
-            gameManager.StartCoroutine ("LevelFailed", 1);
-        }
-
         animator.SetBool ("StartAnim", false);
         hitting = false;
         nma.speed = 0;
@@ -541,6 +536,9 @@ public class EnemyAI_Alternate : MonoBehaviour
             if (!isDead) {
                 isDead = true;
                 gameObject.tag = "Untagged";
+                if (levelFailIfKilled) {
+                    gameManager.StartCoroutine ("LevelFailed", 1);
+                }
                 if (incrementEnemiesKilled) {
                     // The comparisons below read enemiesDefeated after this enemy has been
                     // reported.

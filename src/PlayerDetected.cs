@@ -72,8 +72,9 @@ public class PlayerDetected : MonoBehaviour {
 				{
 					caughtText.SetActive(true);
 				}
-				// RunOnSight leaves its sensor active and does not call PlayerDetected.
+				// RunOnSight does not call PlayerDetected.
 				parentEnemyObject.GetComponent<EnemyAI_Alternate>().RunToPoint(runOnSightTarget);
+				_transform.parent.gameObject.SetActive(false);
 				break;
 		}
 	}

@@ -128,13 +128,15 @@ public class EnemyTests : GameTest
         var a = Enemy(0, 0, e => { Eye(e).visionType = PlayerDetected.VisionType.RunOnSight; Eye(e).runOnSightTarget = exit.transform; });
         Run(0.2f);
         Enter(Eye(a), pc);
+        Run(0.2f);
+        Eye(a).SendMessage("OnTriggerExit", pc);
+        Assert.Equal(exit.transform, Target(a));
+        Assert.False(a.EnemyVision.activeSelf || a.playerDetected);
+        Run(4);
+        Assert.True(ui.LevelFailedPanel.activeSelf);
         Enter(d, pc);
         Engine.Step(0.1f);
         Assert.True(caught.activeSelf && !d.gameObject.activeInHierarchy);
-        Assert.Equal(exit.transform, Target(a));
-        Assert.True(a.EnemyVision.activeSelf && !a.playerDetected);
-        Run(1.1f);
-        Assert.True(ui.LevelFailedPanel.activeSelf);
     }
 
     [Fact]
@@ -163,6 +165,7 @@ public class EnemyTests : GameTest
         Engine.Step(0.1f);
         a.PlayerDetected();
         Run(1);
+        Eye(a).castLine = true;
         a.StartCoroutine("ResetDetection");
         Assert.False(a.playerDetected || a.inFightingStance || a.EnemyVision.activeSelf || Eye(a).castLine);
         Assert.Null(Target(a));
@@ -276,6 +279,9 @@ public class EnemyTests : GameTest
         Assert.Equal(0, a.nma.speed);
         Run(1.1f);
         Assert.Equal(0.8f, a.nma.speed);
+        Assert.False(ui.LevelFailedPanel.activeSelf);
+        a.GetHit(60); a.GetHit(10);
+        Run(3);
         Assert.True(ui.LevelFailedPanel.activeSelf);
     }
 

@@ -331,6 +331,7 @@ public class PlayerScript : MonoBehaviour
             // Leaving gun mode resets the melee cycle, so the next NextMeleeWeapon starts from the
             // first entry.
             currentMeleeIndex = 0;
+            currentMeleeWeapon = null;
             FireGun_Butt.SetActive(false);
             RangedWeaponMeshes[0].gameObject.SetActive(false);
         }
@@ -360,7 +361,10 @@ public class PlayerScript : MonoBehaviour
             else
             {
                 enemiesInSight.RemoveAt(enemiesInSight.IndexOf(enemy));
-                currentFireTarget = null;
+                if (currentFireTarget == enemy)
+                {
+                    currentFireTarget = null;
+                }
             }
         }
 

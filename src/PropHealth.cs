@@ -20,22 +20,20 @@ public class PropHealth : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Each hit takes 25 while health is above 1; the hit that reaches 0 or below only plays
+    /// Each hit takes 25 while health is above 0; the hit that reaches 0 or below only plays
     /// effects, and the following hit destroys the prop. Example: 50 needs three hits.
     /// </summary>
     public void GetDamage()
     {
         if (!isDestroyed)
         {
-            if (propHealth > 1)
+            if (propHealth > 0)
             {
                 propHealth -= 25;
                 Instantiate(hitParticle, transform.position + particleOffset, Quaternion.identity);
                 GetComponent<AudioSource>().PlayOneShot(hitSound);
             }
             else {
-                // Health between 0 and 1 exclusive matches neither branch, so such a prop can
-                // never be destroyed.
                 if (propHealth <= 0 && !isDestroyed)
                 {
                     propHealth = 0;

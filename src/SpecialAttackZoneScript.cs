@@ -91,9 +91,8 @@ public class SpecialAttackZoneScript : MonoBehaviour
 
         if (col.gameObject.name.Contains("D_"))
         {
-            // The pick-up prompt stays while the player is carrying an object, or while the object
-            // sits on a drop zone.
-            if (interactionType == InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction && !col.GetComponent<DynamicObjectScript>().isOnDropZone)
+            // The pick-up prompt stays while the player is carrying an object.
+            if (interactionType == InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction)
             {
                 Action_button.gameObject.SetActive(false);
                 Action_button.transform.FindChild("Press_Text").gameObject.SetActive(false);

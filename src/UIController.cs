@@ -112,6 +112,7 @@ public class UIController : MonoBehaviour
         gm =  GameObject.Find("GameManager").GetComponent<GameManager>();
 
         isSteering = false;
+        carExitBtn = false;
 
         // With no tutorial object assigned the intro starts at once; otherwise StartShashka must
         // be called from outside to begin it.
@@ -381,8 +382,8 @@ public class UIController : MonoBehaviour
     public void Restart()
     {
         GetComponent<AudioSource>().PlayOneShot(buttonPress);
-        // Reloads the current build index, which resets all scene state; the static isSteering is
-        // reset by Start, while carExitBtn is never reset here.
+        // Reloads the current build index, which resets all scene state; the statics isSteering and
+        // carExitBtn are reset by Start.
         SceneManager.LoadScene(Application.loadedLevel);
     }
 

@@ -57,7 +57,8 @@ public class CombatTests : GameTest
         ps.Equip_Unequip_Gun();
         Assert.False(ps.FireGun_Butt.activeSelf || ps.RangedWeaponMeshes[0].gameObject.activeSelf);
         Assert.True(ps.Attack_Button.activeSelf && ps.CrouchButton.activeSelf && ps.switchMelee.activeSelf);
-        Assert.Equal(0, ps.currentMeleeIndex);
+        ps.NextMeleeWeapon();
+        Assert.True(ps.MeleeWeaponMeshes[0].gameObject.activeSelf && ps.MeleeAttack_Butt.activeSelf);
     }
 
     [Fact]
@@ -95,7 +96,7 @@ public class CombatTests : GameTest
         ps.NextRangedWeapon();
         Run(.1f);
         dead.GetHit(500, false);
-        ps.enemiesInSight.AddRange(new[] { dead.gameObject, alive.gameObject });
+        ps.enemiesInSight.AddRange(new[] { alive.gameObject, dead.gameObject });
         ps.CheckDistance();
         Assert.Equal(new[] { alive.gameObject }, ps.enemiesInSight);
         Assert.Same(alive.gameObject, ps.currentFireTarget);
@@ -216,7 +217,7 @@ public class CombatTests : GameTest
         go.AddComponent<AudioSource>(); go.AddComponent<BoxCollider>();
         go.AddComponent<TweenRotation>().enabled = false;
         var prop = go.AddComponent<PropHealth>();
-        prop.propHealth = 50; prop.hitParticle = Prefab("Splinters");
+        prop.propHealth = 51; prop.hitParticle = Prefab("Splinters");
         int broken = 0;
         prop.AfterDestroyed.AddListener(() => broken++);
         go.SetActive(true);
@@ -225,7 +226,7 @@ public class CombatTests : GameTest
         state.endDamage = state.allowMovementAt = 1f;
         state.OnStateUpdate(Anim(ps), At(.5f), 0);
         for (int i = 0; i < 2; i++) Touch(ps.currentMeleeWeapon, go.transform);
-        Assert.Equal(0f, prop.propHealth);
+        Assert.Equal(1f, prop.propHealth);
         Assert.False(prop.isDestroyed);
         for (int i = 0; i < 2; i++) Touch(ps.currentMeleeWeapon, go.transform);
         Assert.True(prop.isDestroyed && go.GetComponent<TweenRotation>().enabled);

@@ -220,7 +220,7 @@ public class InteractionTests : GameTest
         Level();
         int picked = 0, met = 0;
         var crate = Crate("D_Crate", d => d.OnPickEvents.AddListener(() => picked++));
-        var zone = Put<DynamicObjectsZone>("DropZone", z => { z.Requiredcrates = 1; z.TriggerEnterEvents.AddListener(() => met++); }, "DO_Zone");
+        var zone = Put<DynamicObjectsZone>("DropZone", z => { z.Requiredcrates = 2; z.TriggerEnterEvents.AddListener(() => met++); }, "DO_Zone");
         Begin(); Touch(saz, crate);
         Assert.True(saz.Action_button.transform.Find("Press_Text").gameObject.activeInHierarchy);
         gm.DynamicActionButton();
@@ -234,7 +234,12 @@ public class InteractionTests : GameTest
         Touch(crate, zone);
         Run(0.3f);
         gm.DynamicActionButton();
-        Assert.True(met == 1 && !saz.Action_button.gameObject.activeSelf && crate.transform.parent == null);
+        Assert.True(met == 0 && !saz.Action_button.gameObject.activeSelf && crate.transform.parent == null);
+        Touch(saz, crate, "OnTriggerExit"); Touch(saz, zone, "OnTriggerExit");
+        var second = Crate("D_Crate2", d => d.OnPickEvents.AddListener(() => picked++));
+        Touch(saz, second); gm.DynamicActionButton(); Touch(saz, zone); gm.DynamicActionButton(); Touch(second, zone);
+        Run(0.3f);
+        Assert.True(met == 1 && picked == 2);
     }
 
     [Fact]

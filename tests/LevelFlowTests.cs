@@ -240,10 +240,13 @@ public class LevelFlowTests : GameTest
     {
         Play(4);
         var first = gm;
+        UIController.carExitBtn = true;
         ui.Restart();
         Engine.Step(0.1f);
         Assert.Equal(4, Application.loadedLevel);
         Assert.True(gm != first && first == null);
+        Engine.Step(0.1f);
+        Assert.False(ui.ExitCarDoor_UI.activeSelf);
 
         ui.GoToMainMenu();
         Engine.Step(0.1f);

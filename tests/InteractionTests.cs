@@ -135,6 +135,8 @@ public class InteractionTests : GameTest
         Touch(player.transform, gate);
         Assert.True(on.activeSelf && tween.activeSelf && !off.activeSelf && gate.gameObject.activeSelf);
         Assert.Equal(0f, ps.vtdc.timeScale);
+        gm.PauseGame(1); Engine.SetKey(KeyCode.W, true); Engine.Step(0.1f);
+        Assert.True(player.transform.position.z > 0);
         gate.UpdatePointText();
         Assert.True(text.text == "b" && next.activeSelf);
         gate.UpdatePointText(); gate.UpdatePointText();

@@ -127,7 +127,7 @@ public class LevelFlowTests : GameTest
         ui.PauseGame();
         Assert.Equal(0, Time.timeScale);
         Assert.False(ui.controls.activeSelf);
-        Assert.False(input.inputEnabled);
+        Assert.Equal(0, input.timeScale);
         Assert.False(carCam.GetComponent<AudioListener>().enabled);
         Assert.True(Open(ui.PausePanel));
         Assert.Single(ui.GetComponent<AudioSource>().oneShots);
@@ -135,16 +135,16 @@ public class LevelFlowTests : GameTest
         ui.ResumeGame();
         Engine.Run(1.1f);
         Assert.Equal(1, Time.timeScale);
-        Assert.True(ui.controls.activeSelf && input.inputEnabled && carCam.GetComponent<AudioListener>().enabled);
+        Assert.True(ui.controls.activeSelf && input.timeScale == 1 && carCam.GetComponent<AudioListener>().enabled);
         Assert.False(Open(ui.PausePanel));
 
         ui.OpenCloseInventory();
         Assert.Equal(0, Time.timeScale);
-        Assert.False(input.inputEnabled);
+        Assert.Equal(0, input.timeScale);
         Assert.True(Open(ui.InventoryPanel));
         ui.OpenCloseInventory();
         Assert.Equal(1, Time.timeScale);
-        Assert.True(input.inputEnabled);
+        Assert.Equal(1, input.timeScale);
 
         ui.CloseAllDetailPanels();
         Assert.All(ui.Detail_Section, d => Assert.False(d.gameObject.activeSelf));
@@ -476,7 +476,7 @@ public class LevelFlowTests : GameTest
         gm.PauseGame(0);
         gm.WalkRun();
         gm.VibratePhone();
-        Assert.True(ctrl.LockMovement && !ctrl.inputEnabled && ctrl.walkByDefault);
+        Assert.True(ctrl.LockMovement && ctrl.timeScale == 0 && ctrl.walkByDefault);
         Assert.Equal(1, Handheld.vibrations);
     }
 

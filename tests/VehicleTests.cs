@@ -182,6 +182,7 @@ public class VehicleTests : GameTest
         Assert.Equal(120f, V(raft).z, 2);
         Assert.Equal(12.5f, raft.GetComponent<Rigidbody>().angularVelocity.y, 2);
         Assert.Equal(1f, rower.GetComponent<Animator>().GetFloat("Speed"));
+        Run(0.5f);
         Assert.Single(raft.GetComponent<AudioSource>().oneShots);
 
         seat.EnterExitRaft(false);

@@ -6,12 +6,11 @@ public class vThirdPersonInput : Invector.vThirdPersonMotor
     // the on-screen left stick; the arrow keys and WASD work as well
     public TouchController leftStick;
     public bool receiveLeftStickInput = true;
-    public bool inputEnabled = true;
 
-    // 0 stops the player's input, 1 gives it back
+    // sets the player's own time scale: 0 stops the player, 1 gives it back
     public void PauseGame(int value)
     {
-        inputEnabled = value != 0;
+        timeScale = value;
     }
 
     protected Vector2 ReadInput()
@@ -27,6 +26,6 @@ public class vThirdPersonInput : Invector.vThirdPersonMotor
 
     protected virtual void Update()
     {
-        Move(inputEnabled && receiveLeftStickInput ? ReadInput() : Vector2.zero);
+        Move(receiveLeftStickInput ? ReadInput() : Vector2.zero);
     }
 }

@@ -256,11 +256,18 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
+        bool playing;
+        // a one-shot plays on in real time until its clip's length has passed
+        float oneShotEnd;
+        public bool isPlaying { get { return playing || Time.realtimeSinceStartup < oneShotEnd; } }
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+        public void PlayOneShot(AudioClip clip)
+        {
+            oneShots.Add(clip);
+            if (clip != null) oneShotEnd = Mathf.Max(oneShotEnd, Time.realtimeSinceStartup + clip.length);
+        }
     }
 
     public class Material : Object

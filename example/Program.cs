@@ -47,10 +47,11 @@ public static class Program
         return go;
     }
 
-    static GameObject Panel(string name, Transform parent, bool active = false)
+    // a panel that animates while the game is frozen runs in real time
+    static GameObject Panel(string name, Transform parent, bool active = false, bool realTime = false)
     {
         var go = Make(name, parent, active);
-        go.AddComponent<EasyTween>();
+        go.AddComponent<EasyTween>().unscaledTime = realTime;
         return go;
     }
 
@@ -113,7 +114,7 @@ public static class Program
         });
 
         var exitObject = Make("Exit");
-        Setup<exit>(exitObject, e => e.ExitPanel = Panel("ExitPanel", exitObject.transform));
+        Setup<exit>(exitObject, e => e.ExitPanel = Panel("ExitPanel", exitObject.transform, false, true));
     }
 
     static void BuildLevelScene()
@@ -140,8 +141,8 @@ public static class Program
         var uiObject = Make("UI", canvas, false);
         uiObject.AddComponent<AudioSource>();
         ui = uiObject.AddComponent<UIController>();
-        ui.FadePanel = Panel("FadePanel", canvas, true);
-        ui.Tutorial_Intro_Panel = Panel("TutorialIntro", canvas);
+        ui.FadePanel = Panel("FadePanel", canvas, true, true);
+        ui.Tutorial_Intro_Panel = Panel("TutorialIntro", canvas, false, true);
         ui.cash_text_UI = Make("Cash", canvas);
         ui.cash_text_UI.AddComponent<Text>();
         ui.timer = Make("Timer", canvas);

@@ -114,7 +114,8 @@ public class EnemyAI_Alternate : MonoBehaviour
 
 
     /// <summary>
-    /// AlertPartners acts only for Both or PlayerDetected, so Killed and None never alert anyone.
+    /// AlertPartners acts for Both or PlayerDetected, and for Killed once this enemy is dead; None
+    /// never alerts anyone.
     /// </summary>
     public AlertPartnersAfter alertPartnersAfter = AlertPartnersAfter.None;
     [Header ("===== AI Partners Settings =====")]
@@ -269,6 +270,7 @@ public class EnemyAI_Alternate : MonoBehaviour
                         // The loops are started by name so they can be stopped by name, which
                         // keeps only one attack loop running.
                         StopCoroutine ("StartMeleeAttack");
+                        StopCoroutine ("StartPunching");
                         StartCoroutine ("StartPunching");
                         inFightingStance = true;
                     }
@@ -277,6 +279,7 @@ public class EnemyAI_Alternate : MonoBehaviour
                     if (!inFightingStance) {
                         animator.SetBool ("FightStance", true);
                         StopCoroutine ("StartPunching");
+                        StopCoroutine ("StartMeleeAttack");
                         StartCoroutine ("StartMeleeAttack");
                         inFightingStance = true;
                     }
@@ -386,11 +389,12 @@ public class EnemyAI_Alternate : MonoBehaviour
 
     /// <summary>
     /// Skips partners without this component, dead partners and partners that already see the
-    /// player. With Killed or None, partnersAlerted stays false, so this is retried on every hit.
+    /// player. With Killed before death, or None, partnersAlerted stays false, so this is retried
+    /// on every hit.
     /// </summary>
     public void AlertPartners ()
     {
-        if (alertPartnersAfter == AlertPartnersAfter.Both || alertPartnersAfter == AlertPartnersAfter.PlayerDetected) {
+        if (alertPartnersAfter == AlertPartnersAfter.Both || alertPartnersAfter == AlertPartnersAfter.PlayerDetected || (alertPartnersAfter == AlertPartnersAfter.Killed && isDead)) {
             for (int i = 0; i < partners.Length; i++) {
                 // The partner sets its own playerDetected before alerting its partners, so mutual
                 // partners stop after one round instead of recursing.
@@ -526,7 +530,8 @@ public class EnemyAI_Alternate : MonoBehaviour
                 PlayerDetected ();
             }
         } else {
-            StopCoroutine (StartPunching ());
+            StopCoroutine ("StartPunching");
+            StopCoroutine ("StartMeleeAttack");
 
             hitting = false;
             hm.health = 0;

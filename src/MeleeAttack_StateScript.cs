@@ -69,9 +69,10 @@ public class MeleeAttack_StateScript : StateMachineBehaviour {
                     animator.GetComponent<PlayerScript>().MeleeAttack_End();
                     break;
             }
-            if (characterType == CharacterType.EnemyAlternate_AI)
+            if (characterType == CharacterType.EnemyAlternate_AI && stateInfo.normalizedTime > endDamage)
             {
-                // Enemies have no separate end-of-attack call; this only closes hitting again.
+                // Enemies have no separate end-of-attack call; this only closes hitting again once
+                // the damage window is over.
                 animator.GetComponent<EnemyAI_Alternate>().SetMeleeHittingFalse();
             }
         }
@@ -79,6 +80,16 @@ public class MeleeAttack_StateScript : StateMachineBehaviour {
 
     // OnStateExit is called before OnStateExit is called on any state inside this state machine
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-        
+        // A transition can leave the state inside the damage window, so hitting is closed here too.
+        switch (characterType)
+        {
+            case CharacterType.Player:
+                animator.GetComponent<PlayerScript>().SetMeleeHittingFalse();
+                break;
+        }
+        if (characterType == CharacterType.EnemyAlternate_AI)
+        {
+            animator.GetComponent<EnemyAI_Alternate>().SetMeleeHittingFalse();
+        }
     }
 }

@@ -17,9 +17,9 @@ public class MeleeWeapons : MonoBehaviour
     }
 
     /// <summary>
-    /// Forces the owner's attack type to MeleeWeapon. The loop never breaks, so every armed entry
-    /// is activated and the last one becomes equipped and sets the stopping distance. With none
-    /// armed, the current weapon is left unchanged.
+    /// Forces the owner's attack type to MeleeWeapon. The first armed entry is activated, becomes
+    /// equipped and sets the stopping distance. With none armed, the current weapon is left
+    /// unchanged.
     /// </summary>
     public void EquipMeleeWeapon ()
     {
@@ -32,6 +32,7 @@ public class MeleeWeapons : MonoBehaviour
                 Current_Equipped_Weapon = AvailableMeleeWeapon[i];
                 Current_Equipped_Weapon.gameObject.SetActive (true);
                 eai.nma.stoppingDistance = Current_Equipped_Weapon.Weapon_Attack_Range;
+                break;
             }
         }
     }

@@ -15,8 +15,7 @@ public class RangedWeapons : MonoBehaviour {
         eai = GetComponent<EnemyAI_Alternate>();
     }
     /// <summary>
-    /// Equips the last weapon in the list that the enemy owns; earlier owned ones are activated too
-    /// but not kept as current.
+    /// Equips the first weapon in the list that the enemy owns.
     /// </summary>
     public void EquipRangedWeapon()
     {
@@ -34,6 +33,7 @@ public class RangedWeapons : MonoBehaviour {
                 // The agent stops at weapon range so it shoots from distance instead of walking
                 // up.
                 eai.nma.stoppingDistance = Current_Equipped_Weapon.Weapon_Attack_Range;
+                break;
             }
         }
 
@@ -107,8 +107,8 @@ public class RangedWeapons : MonoBehaviour {
                 }
             }
         }
-        // Runs even with no weapon equipped, so Current_Equipped_Weapon must be set before firing.
-        if(Current_Equipped_Weapon.remainingBurst > 0)
+        // With no weapon equipped nothing fires, and the cooldown below still clears isFiring.
+        if(Current_Equipped_Weapon && Current_Equipped_Weapon.remainingBurst > 0)
         {
             yield return new WaitForSeconds(Current_Equipped_Weapon.fireRate);
             StartCoroutine("FireWeapon");
@@ -119,7 +119,10 @@ public class RangedWeapons : MonoBehaviour {
             yield return new WaitForSeconds(3);
             
             isFiring = false;
-            Current_Equipped_Weapon.remainingBurst = Current_Equipped_Weapon.attack_Per_Busts;
+            if (Current_Equipped_Weapon)
+            {
+                Current_Equipped_Weapon.remainingBurst = Current_Equipped_Weapon.attack_Per_Busts;
+            }
         }
     }
     public void Instantiate_Projectile()

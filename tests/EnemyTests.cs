@@ -65,12 +65,13 @@ public class EnemyTests : GameTest
         return p;
     }
 
-    // the attack state's script as the animator calls it mid-swing
-    static void Swing(AI a)
+    // the attack state's script as the animator calls it mid-swing, past the point that allows movement
+    static MeleeAttack_StateScript Swing(AI a)
     {
         var s = ScriptableObject.CreateInstance<MeleeAttack_StateScript>();
-        s.characterType = MeleeAttack_StateScript.CharacterType.EnemyAlternate_AI; s.endDamage = 0.6f; s.allowMovementAt = 0.9f;
+        s.characterType = MeleeAttack_StateScript.CharacterType.EnemyAlternate_AI; s.endDamage = 0.6f; s.allowMovementAt = 0.3f;
         s.OnStateUpdate(Anim(a), new AnimatorStateInfo("Attack", 0.4f), 0);
+        return s;
     }
 
     [Fact]
@@ -190,6 +191,12 @@ public class EnemyTests : GameTest
         Enter(a.rightforearm.transform, pc);
         Enter(a.rightforearm.transform, pc);
         Assert.Equal(90, Health);
+        // out of reach and back: the first punch loop ends, so no PunchB comes 6 s after it began
+        player.transform.position = new Vector3(0, 0, 3); Run(0.2f);
+        player.transform.position = new Vector3(0, 0, 1); Run(0.2f);
+        anim.ResetTrigger("PunchA");
+        Run(2.5f);
+        Assert.False(anim.IsTriggerSet("PunchB") || anim.IsTriggerSet("PunchA"));
     }
 
     [Fact]
@@ -207,6 +214,8 @@ public class EnemyTests : GameTest
         a.PlayerDetected();
         Run(1.2f);
         Assert.True(Anim(a).IsTriggerSet("SwingA"));
+        Swing(a).OnStateExit(Anim(a), default, 0);
+        Enter(a.GetComponent<MeleeWeapons>().Current_Equipped_Weapon, pc);
         Swing(a);
         Enter(a.rightforearm.transform, pc);
         Assert.Equal(100, Health);
@@ -241,6 +250,10 @@ public class EnemyTests : GameTest
         Assert.False(anim.IsTriggerSet("Fire"));
         Run(3);
         Assert.True(anim.IsTriggerSet("Fire"));
+        var unarmed = Enemy(2, 0).GetComponent<RangedWeapons>();
+        unarmed.isFiring = true; unarmed.Fire();
+        Run(3.1f);
+        Assert.False(unarmed.isFiring);
     }
 
     [Fact]

@@ -35,15 +35,19 @@ public class DynamicObjectScript : MonoBehaviour {
         if (isPicked && col.gameObject.tag == "EnvironmentObject" && !isplayerNearDropZone)
         {
             
-            // DoNotDrop objects stay carried; drag is cleared and the sound plays from an
-            // AudioSource added to the hit object, one more each collision.
+            // DoNotDrop objects stay carried; drag is cleared and the sound plays from the hit
+            // object's AudioSource, added on the first collision.
             if (DoNotDrop)
             {
                 GetComponent<Rigidbody>().drag = 0;
                 GetComponent<Rigidbody>().angularDrag = 0;
                 if (DropAudio)
                 {
-                    AudioSource AS = col.gameObject.AddComponent<AudioSource>();
+                    AudioSource AS = col.gameObject.GetComponent<AudioSource>();
+                    if (!AS)
+                    {
+                        AS = col.gameObject.AddComponent<AudioSource>();
+                    }
                     AS.PlayOneShot(DropAudio);
                 }
                 StartCoroutine("OnDropEvents_Delay");

@@ -12,6 +12,7 @@ public class DynamicObjectsZone : MonoBehaviour {
     int currentCrates ;
     public int requiredCars;
     int currentCars;
+    bool zoneCompleted;
 
     [Serializable]
     public class TriggerEvents : UnityEvent { }
@@ -52,13 +53,16 @@ public class DynamicObjectsZone : MonoBehaviour {
             // Objects placed in a zone may be dropped normally afterwards.
             col.GetComponent<DynamicObjectScript>().DoNotDrop = false;
         }
-        // No duplicate check, so the same crate re-entering, or one with several colliders, is
-        // counted more than once.
-        crates.Add(col.gameObject);
+        // A crate already in the zone, entering again or through another collider, counts once.
+        if (!crates.Contains(col.gameObject))
+        {
+            crates.Add(col.gameObject);
+        }
         CheckZoneRequirements();
-        // Throws when the object has no DynamicObjectScript, after it was already added and
-        // counted.
-        col.GetComponent<DynamicObjectScript>().isOnDropZone = true;
+        if (col.GetComponent<DynamicObjectScript>())
+        {
+            col.GetComponent<DynamicObjectScript>().isOnDropZone = true;
+        }
         GM.player.GetComponent<PlayerScript>().saz.Action_button.gameObject.SetActive(false);
         
     }
@@ -72,10 +76,11 @@ public class DynamicObjectsZone : MonoBehaviour {
 
     public void CheckZoneRequirements()
     {
-        // Exact equality: overshooting the required count never completes the zone, and
-        // requirements are checked only when a crate enters.
-        if (crates.Count == Requiredcrates && cars.Count ==  requiredCars)
+        // The zone completes once, when enough crates are in; requirements are checked only when
+        // a crate enters.
+        if (!zoneCompleted && crates.Count >= Requiredcrates && cars.Count ==  requiredCars)
         {
+            zoneCompleted = true;
             GameManager.GM.PlayerLookAt(this.gameObject.transform);
             StartCoroutine(_wait());
         }

@@ -61,8 +61,8 @@ public class EnterCar : MonoBehaviour
 
     public void OnTriggerExit(Collider col)
     {
-        // Only the Player tag clears the buttons; a PlayerCar leaving the trigger keeps them up.
-        if (col.gameObject.CompareTag("Player"))
+        // The Player or a PlayerCar leaving clears the buttons it was shown on entering.
+        if (col.gameObject.CompareTag("Player") || (col.gameObject.CompareTag("PlayerCar")))
         {
             uicontroller.EnterCarDoor_UI.SetActive(false);
             uicontroller.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar = null;

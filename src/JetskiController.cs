@@ -88,7 +88,7 @@ public class JetskiController : MonoBehaviour {
 
     void MoveBack()
     {
-        _rb.AddRelativeForce(0f, 0f, -10f * jetSkiSpeed * Time.deltaTime);
+        _rb.AddRelativeForce(0f, 0f, -10f * jetSkiReverseSpeed * Time.deltaTime);
     }
 
     void MoveLeft()

@@ -100,7 +100,7 @@ public class PlayerScript : MonoBehaviour
         }
     }
 
-    void FixedUpdate()
+    void LateUpdate()
     {
         // If the player is dead while a knockout target is still alive, that target keeps being
         // pushed into its alert animation.
@@ -109,13 +109,13 @@ public class PlayerScript : MonoBehaviour
             saz.currentTarget.GetComponent<Animator>().CrossFade("Alert", 0.07f);
         }
 
-        // While firing, the nearest target is re-scanned every physics step so aim follows moving
+        // While firing, the nearest target is re-scanned every frame so aim follows moving
         // enemies.
         if (isFiring)
         {
             CheckDistance();
         }
-        // The chest is aimed after the animator pose for this step, and Offset corrects for the
+        // The chest is aimed after the animator pose for this frame, and Offset corrects for the
         // bone's own axis not pointing forward.
         if(target)
         {

@@ -45,7 +45,8 @@ public class SpecialAttackZoneScript : MonoBehaviour
             }
             else if(col.gameObject.tag == "DO_Zone")
             {
-                // Expects currentTarget_Dynamic to be set already by an earlier "D_" pick-up.
+                // Marks the pick-up offered or carried, if there is one, as near the zone.
+                if(currentTarget_Dynamic != null)
                 currentTarget_Dynamic.GetComponent<DynamicObjectScript>().isplayerNearDropZone = true;
 
                 Action_button.gameObject.SetActive(true);
@@ -91,8 +92,9 @@ public class SpecialAttackZoneScript : MonoBehaviour
 
         if (col.gameObject.name.Contains("D_"))
         {
-            // The pick-up prompt stays while the player is carrying an object.
-            if (interactionType == InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction)
+            // The pick-up prompt stays while the player is carrying an object, or while the
+            // object offered is still in range.
+            if (interactionType == InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction && col.gameObject == currentTarget_Dynamic)
             {
                 Action_button.gameObject.SetActive(false);
                 Action_button.transform.FindChild("Press_Text").gameObject.SetActive(false);
@@ -129,10 +131,11 @@ public class SpecialAttackZoneScript : MonoBehaviour
     void InteractableObject_TriggerExit(InteractableObjectScript IO_Script)
     {
         GM.InteractableObjectsInRange.Remove(IO_Script);
-        // Clears the current object and hides the button even if other interactables are still in
-        // range.
+        // The nearest interactable still in range becomes current and keeps the button; with none
+        // left the button hides.
         GM.CurrentInteractableObject = null;
-        UIC.InteractionButton.SetActive(false);
+        GM.SetCurrentInteractableObject();
+        UIC.InteractionButton.SetActive(GM.CurrentInteractableObject != null);
     }
 
 

@@ -59,7 +59,7 @@ public class TrafficPool : MonoBehaviour
 
             // z is the overshoot carried over from the track that was just recycled.
             track.transform.localPosition = new Vector3(lanePosition,
-            poolStartPos.transform.position.y, moveDelta);
+            transform.InverseTransformPoint(poolStartPos.transform.position).y, moveDelta);
             track.SetActive(true);
             
         }

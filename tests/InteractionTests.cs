@@ -223,7 +223,11 @@ public class InteractionTests : GameTest
         int picked = 0, met = 0;
         var crate = Crate("D_Crate", d => d.OnPickEvents.AddListener(() => picked++));
         var zone = Put<DynamicObjectsZone>("DropZone", z => { z.Requiredcrates = 2; z.TriggerEnterEvents.AddListener(() => met++); }, "DO_Zone");
-        Begin(); Touch(saz, crate);
+        Begin(); Touch(saz, zone);
+        Assert.True(saz.Action_button.gameObject.activeSelf);
+        Touch(saz, zone, "OnTriggerExit");
+        var other = Crate("D_Other");
+        Touch(saz, crate); Touch(saz, other); Touch(saz, other, "OnTriggerExit");
         Assert.True(saz.Action_button.transform.Find("Press_Text").gameObject.activeInHierarchy);
         gm.DynamicActionButton();
         Assert.Same(ps.ObjectCarryPoint, crate.transform.parent);
@@ -233,13 +237,14 @@ public class InteractionTests : GameTest
         gm.DynamicActionButton();
         Assert.Null(crate.transform.parent);
         Assert.False(crate.GetComponent<Rigidbody>().isKinematic || ps.inDynamicAction);
-        Touch(crate, zone);
+        Touch(crate, zone); Touch(crate, zone);
         Run(0.3f);
         gm.DynamicActionButton();
         Assert.True(met == 0 && !saz.Action_button.gameObject.activeSelf && crate.transform.parent == null);
         Touch(saz, crate, "OnTriggerExit"); Touch(saz, zone, "OnTriggerExit");
         var second = Crate("D_Crate2", d => d.OnPickEvents.AddListener(() => picked++));
         Touch(saz, second); gm.DynamicActionButton(); Touch(saz, zone); gm.DynamicActionButton(); Touch(second, zone);
+        Touch(Make("D_Rock", null, typeof(BoxCollider)).transform, zone);
         Run(0.3f);
         Assert.True(met == 1 && picked == 2);
     }

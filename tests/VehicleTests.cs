@@ -110,6 +110,9 @@ public class VehicleTests : GameTest
         Level();
         var car = Car(true);
         Engine.Step(0.1f);
+        var other = Thing("OtherCar"); other.tag = "PlayerCar";
+        car.SendMessage("OnTriggerEnter", other); car.SendMessage("OnTriggerExit", other);
+        Assert.False(ui.LockPick_UI.activeSelf || ui.EnterCarDoor_UI.activeSelf);
         car.SendMessage("OnTriggerEnter", PlayerCol);
         car.SendMessage("OnTriggerExit", PlayerCol);
         car.SendMessage("OnTriggerEnter", PlayerCol);
@@ -165,6 +168,9 @@ public class VehicleTests : GameTest
         var raft = seat.transform.root;
         Engine.Step(0.1f);
 
+        var car = Thing("Car"); car.tag = "PlayerCar";
+        seat.SendMessage("OnTriggerEnter", car); seat.SendMessage("OnTriggerExit", car);
+        Assert.False(ui.EnterCarDoor_UI.activeSelf || ui.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar);
         seat.SendMessage("OnTriggerEnter", PlayerCol);
         Assert.True(ui.EnterCarDoor_UI.activeSelf);
         seat.EnterExitRaft(true);
@@ -216,7 +222,7 @@ public class VehicleTests : GameTest
         return Setup<JetskiController>(ski, j =>
         {
             j.jetskiMesh = Make("Mesh", ski.transform); j.leftController = stick;
-            j.floatHeight = 2; j.jetSkiSpeed = 50; j.rotationFactor = 90;
+            j.floatHeight = 2; j.jetSkiSpeed = 50; j.jetSkiReverseSpeed = 30; j.rotationFactor = 90;
         });
     }
 
@@ -243,7 +249,7 @@ public class VehicleTests : GameTest
         ski._b_bMoveBack(true);
         Engine.Step(0.1f);
 
-        Assert.Equal(-5f, V(ski).z, 3);
+        Assert.Equal(-3f, V(ski).z, 3);
         Assert.Equal(0f, ski.transform.eulerAngles.y);
     }
 

@@ -35,10 +35,10 @@ public class Drag_Object : MonoBehaviour
         if (canMove)
         {
             // The object's screen depth is kept so the drag stays in that same depth plane.
-            screenSpace = Camera.main.WorldToScreenPoint(transform.localPosition);
+            screenSpace = Camera.main.WorldToScreenPoint(transform.position);
             // The object-to-cursor offset keeps the grab point under the pointer instead of
             // snapping the centre to it.
-            offset = transform.localPosition - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenSpace.z));
+            offset = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenSpace.z));
         }
     }
 
@@ -49,7 +49,7 @@ public class Drag_Object : MonoBehaviour
             Vector3 curScreenSpace = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenSpace.z);
             Vector3 curPosition = Camera.main.ScreenToWorldPoint(curScreenSpace) + offset;
 
-            Vector3 diff = curPosition - transform.localPosition;
+            Vector3 diff = curPosition - transform.position;
             Vector3 newDiff = diff;
 
             // Zeroing one component of the step freezes that axis; None leaves all three free.
@@ -59,7 +59,7 @@ public class Drag_Object : MonoBehaviour
                 newDiff.y = 0;
             if (axisToLock == axis.z)
                 newDiff.z = 0;
-            transform.localPosition = new Vector3(transform.localPosition.x + newDiff.x, transform.localPosition.y + newDiff.y, transform.localPosition.z + newDiff.z);
+            transform.position = new Vector3(transform.position.x + newDiff.x, transform.position.y + newDiff.y, transform.position.z + newDiff.z);
         }
     }
 }

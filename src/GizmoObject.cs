@@ -23,6 +23,6 @@ public class GizmoObject : MonoBehaviour {
         // with it.
         Gizmos.matrix = rotationMatrix;
 
-        Gizmos.DrawCube(Vector3.zero, Vector3.one * GSize);
+        Gizmos.DrawCube(Vector3.zero, Vector3.one);
     }
 }

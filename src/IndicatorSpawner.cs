@@ -160,11 +160,13 @@ public class IndicatorSpawner : MonoBehaviour {
         levelUpScore++;
         rightText.text = currentScore + " / 20";
 
-        // Every 5 hits cut the interval by one second; with a start interval of 5 or less the
-        // interval can reach zero or below.
+        // Every 5 hits cut the interval by one second, down to one second.
         if(levelUpScore >= 5)
         {
-            waitBetweenSpawnTime--;
+            if (waitBetweenSpawnTime > 1)
+            {
+                waitBetweenSpawnTime--;
+            }
             levelUp.SetActive(true);
             levelUpScore = 0;
         }

@@ -20,9 +20,9 @@ public class LerpPosition : MonoBehaviour {
     public void StartLerp(Vector3 Pos, Vector3 Rot)
     {
         initialPosittion = Pos;
-        // Final position is read in world space but applied as localPosition below; both match
-        // only when the parent has no transform offset.
-        finalPosition = Offset.position;
+        // Final position is the Offset's world position in the parent's space, as it is applied as
+        // localPosition below.
+        finalPosition = transform.parent ? transform.parent.InverseTransformPoint(Offset.position) : Offset.position;
 
         initialEulerAngles = Rot;
         finalEulerAngles = Offset.localEulerAngles;

@@ -30,8 +30,12 @@ public class Working : MonoBehaviour
 
 
         yield return new WaitForSeconds(.5f);
-        // Freezes the animation half a second in, so it moves only while work is held.
-        animator.speed = 0;
+        // Freezes the animation half a second in, unless work is already held, so it moves only
+        // while work is held.
+        if (!isWorking)
+        {
+            animator.speed = 0;
+        }
     }
 
     private void FixedUpdate()

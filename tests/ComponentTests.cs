@@ -153,12 +153,13 @@ public class ComponentTests : GameTest
     public void LerpPositionGoesToOffsetAndBack()
     {
         var seat = new GameObject("Seat"); seat.transform.position = new Vector3(0, 2, 4);
-        var cam = Put<LerpPosition>(l => { l.Offset = seat.transform; l.lerpDuration = 1; });
+        var rig = new GameObject("Rig"); rig.transform.position = Vector3.forward;
+        var cam = Put<LerpPosition>(l => { l.transform.SetParent(rig.transform, false); l.Offset = seat.transform; l.lerpDuration = 1; });
         var ended = Count(cam.lerpEndEvent);
         cam.StartLerp(Vector3.right, Vector3.zero);
         Run(1.2f); Near(seat.transform.position, cam.transform.position);
         cam.StartReverseLerp(cam.transform.localPosition, cam.transform.localEulerAngles);
-        Run(1.2f); Near(Vector3.right, cam.transform.position);
+        Run(1.2f); Near(Vector3.right, cam.transform.localPosition);
         Assert.Equal(2, ended());
     }
 
@@ -253,7 +254,8 @@ public class ComponentTests : GameTest
     public void GizmoDrawsRayAndCube()
     {
         Put<GizmoObject>(g => { g.GSize = 2; g.transform.position = Vector3.right; }).SendMessage("OnDrawGizmos");
-        Assert.Equal(new[] { "Ray " + Vector3.right + " " + new Vector3(0, 0, 0.5f), "Cube " + Vector3.zero + " " + Vector3.one * 2 }, Gizmos.drawn);
+        Assert.Equal(new[] { "Ray " + Vector3.right + " " + new Vector3(0, 0, 0.5f), "Cube " + Vector3.zero + " " + Vector3.one }, Gizmos.drawn);
+        Assert.Equal(new Vector3(2, 1, 1), Gizmos.matrix.MultiplyPoint(Vector3.one / 2));
     }
 
     [Fact]

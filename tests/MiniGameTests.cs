@@ -40,9 +40,10 @@ public class MiniGameTests : GameTest
         cooking.drag_Complete.AddListener(() => done++);
         var plate = Add<Drop_Object>("Plate");
         plate.cookingController = cooking;
+        var tray = new GameObject("Tray"); tray.transform.position = new Vector3(0, 0, 5);
         for (int i = 0; i < 2; i++)
         {
-            var item = Add<Drag_Object>("Item");
+            var item = Add<Drag_Object>("Item", tray.transform);
             item.tag = "DragObject";
             item.canMove = true;
             item.axisToLock = Drag_Object.axis.y;
@@ -245,6 +246,8 @@ public class MiniGameTests : GameTest
         for (int i = 5; i < 20; i++) Tap(sp, true);
         Assert.Equal(1, passed);
         Assert.Equal(2, sp.waitBetweenSpawnTime);
+        for (int i = 20; i < 30; i++) Tap(sp, true);
+        Assert.Equal(1, sp.waitBetweenSpawnTime);
     }
 
     [Fact]

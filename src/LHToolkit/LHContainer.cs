@@ -225,7 +225,7 @@ namespace LHToolkit {
 				// An unlocked container only runs its activate functions. SendMessage expects the
 				// receiver to have a method with that name.
 				foreach (ActivateFunctions activateFunc in activateFunctions) {
-					if (activateFunc.Reciever && activateFunc.FunctionName != null) {
+					if (activateFunc.Reciever && !string.IsNullOrEmpty(activateFunc.FunctionName)) {
 						activateFunc.Reciever.SendMessage(activateFunc.FunctionName);
 					}
 				}

@@ -28,7 +28,7 @@ public class EnemyHealthBarScript : MonoBehaviour
         // Once health reaches zero or less, the bar destroys itself on the next physics step.
         if (health > 0) {
             health = hm.health;
-            guu = new Vector3 (((float)health / (float)maxHealth), 1f, 1f);
+            guu = new Vector3 (((float)health / maxHealth), 1f, 1f);
             myTransform.localScale = guu;
             myTransform.LookAt (mainCam.transform);
         } else {

@@ -70,7 +70,7 @@ public class IndicatorSpawner : MonoBehaviour {
             {
                 // Random.Range with an int max excludes the max, so every indicator can be picked.
                 int ind = Random.Range(0, indicators.Length);
-                var ins = (GameObject)Instantiate(indicators[ind], transform);
+                Instantiate(indicators[ind], transform);
             }
         }
         else
@@ -84,7 +84,7 @@ public class IndicatorSpawner : MonoBehaviour {
                 {
                     gameButton[i].GetComponent<Image>().raycastTarget = false;
                 }
-                var ins = (GameObject)Instantiate(indicators[currentToturialIndex], transform);
+                Instantiate(indicators[currentToturialIndex], transform);
             }
             else
             {

@@ -11,7 +11,7 @@ public class PlayerPrefsX : MonoBehaviour
     public static bool GetBool(string name)
     {
         // Only a stored 1 reads true; a missing key gives 0, so false.
-        return PlayerPrefs.GetInt(name) == 1 ? true : false;
+        return PlayerPrefs.GetInt(name) == 1;
     }
 
     public static bool GetBool(string name, bool defaultValue)

@@ -127,7 +127,7 @@ public class RangedWeapons : MonoBehaviour {
     }
     public void Instantiate_Projectile()
     {
-        var fired_Bullet = (GameObject)Instantiate(Current_Equipped_Weapon.projectile_prefab, RayCast_Pos.transform.position, RayCast_Pos.transform.rotation);
+        var fired_Bullet = Instantiate(Current_Equipped_Weapon.projectile_prefab, RayCast_Pos.transform.position, RayCast_Pos.transform.rotation);
         // Add velocity to the bullet
         fired_Bullet.GetComponent<Rigidbody>().velocity = fired_Bullet.transform.forward * 20;
     }

@@ -23,7 +23,7 @@ public class TrafficPool : MonoBehaviour
         for (int i = 0; i < amountToPool; i++)
         {
             // Prefabs are used in turn. For example, 3 prefabs and 7 objects give A B C A B C A.
-            GameObject obj = (GameObject)Instantiate(objectsToPool[temp], transform.position, transform.rotation);
+            GameObject obj = Instantiate(objectsToPool[temp], transform.position, transform.rotation);
             temp++;
             if(temp >= objectsToPool.Length)
             {

@@ -192,7 +192,7 @@ namespace LHToolkit {
 							// The lock puzzle spawns 5 units above the activator. The activator is
 							// then deactivated, so its own controls and view stay off while the
 							// puzzle runs.
-							Transform lockInstance = (Transform)Instantiate(lockObj, new Vector3(activator.transform.position.x, activator.transform.position.y + 5f, activator.transform.position.z), Quaternion.identity);
+							Transform lockInstance = Instantiate(lockObj, new Vector3(activator.transform.position.x, activator.transform.position.y + 5f, activator.transform.position.z), Quaternion.identity);
 							if (lockInstance.GetComponent<LHLock>()) {
 								lockInstance.GetComponent<LHLock>().lockParent = transform;
 								lockInstance.GetComponent<LHLock>().activator = activator;

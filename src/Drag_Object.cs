@@ -50,16 +50,15 @@ public class Drag_Object : MonoBehaviour
             Vector3 curPosition = Camera.main.ScreenToWorldPoint(curScreenSpace) + offset;
 
             Vector3 diff = curPosition - transform.position;
-            Vector3 newDiff = diff;
 
             // Zeroing one component of the step freezes that axis; None leaves all three free.
             if (axisToLock == axis.x)
-                newDiff.x = 0;
+                diff.x = 0;
             if (axisToLock == axis.y)
-                newDiff.y = 0;
+                diff.y = 0;
             if (axisToLock == axis.z)
-                newDiff.z = 0;
-            transform.position = new Vector3(transform.position.x + newDiff.x, transform.position.y + newDiff.y, transform.position.z + newDiff.z);
+                diff.z = 0;
+            transform.position += diff;
         }
     }
 }

@@ -261,9 +261,8 @@ public class GameManager : MonoBehaviour
             if (currentItem.Item_Type == vHealthItem.ItemType.Health)
             {
                 var cc = player.GetComponent<vCharacter>();
-                // This value is not used. Health is raised by the full value without clamping to
-                // maxHealth, so it can go over the max.
-                float to = cc.currentHealth + currentItem.value;
+                // Health is raised by the full value without clamping to maxHealth, so it can go
+                // over the max.
                 if (cc.currentHealth < cc.maxHealth)
                 {
                     HealthConsumed++;

@@ -82,7 +82,7 @@ public class PlayerWeaponScript : MonoBehaviour
             roundLeft = 0;
         }
 
-        gm.uicontroller.gunAmmo_Count_UI.text = roundLeft.ToString(); ;
+        gm.uicontroller.gunAmmo_Count_UI.text = roundLeft.ToString();
     }
 
     public void ThrowBladeAttack(float distance)
@@ -98,7 +98,7 @@ public class PlayerWeaponScript : MonoBehaviour
         {
             // The impulse is sqrt(9.8 * (distance - 1.5)). For example, a distance of 11.5 gives
             // sqrt(98), about 9.9.
-            float ch = Mathf.Sqrt(9.8f * (distance-1.5f) / 1.0f) ;
+            float ch = Mathf.Sqrt(9.8f * (distance-1.5f)) ;
             // The origin is tilted 45 degrees upward only to aim the lob. It is reset right after,
             // so later raycasts fire straight ahead.
             fireRaycastOrigin.localRotation = Quaternion.Euler(-45, 0, 0);

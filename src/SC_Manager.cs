@@ -33,7 +33,6 @@ public class SC_Manager : MonoBehaviour
             SC_Instance = this;
             DontDestroyOnLoad(gameObject);
         }
-        new PlayerPrefsX();
         ShowRateUs = PlayerPrefsX.GetBool("isShowRateUs", true);
         LevelsUnlocked = PlayerPrefs.GetInt("LevelsUnlocked", 1);
         RPU_LevelsPlayed = PlayerPrefs.GetInt("PlayedLevelsCount", 0);

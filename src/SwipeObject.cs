@@ -32,8 +32,6 @@ public class SwipeObject : MonoBehaviour {
             currentSwipe = new Vector2(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
             currentSwipe.Normalize();
 
-            Vector2 newPos = new Vector2(transform.localPosition.x + currentSwipe.y , transform.localPosition.y + currentSwipe.x);
-
             Rigidbody _rb = gameObject.GetComponent<Rigidbody>();
             // Screen X maps to world X and screen Y to world Z, so an upward swipe pushes along
             // +Z.

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class CaptureScreen : MonoBehaviour 
 {
-	private int num;
+	private int screenshotNumber;
 
 	void Start()
 	{
 		// Starts at 1; the saved counter lets file names continue across sessions.
-		num = PlayerPrefs.GetInt("Screenshot", 1);
+		screenshotNumber = PlayerPrefs.GetInt("Screenshot", 1);
 	}
 
 
@@ -17,9 +17,9 @@ public class CaptureScreen : MonoBehaviour
 		if(Input.GetKeyDown(KeyCode.K))
 		{
 			// A factor of 4 renders at four times the screen resolution.
-			Application.CaptureScreenshot("Screenshot" + num++ + ".png", 4);
+			Application.CaptureScreenshot("Screenshot" + screenshotNumber++ + ".png", 4);
 
-			PlayerPrefs.SetInt("Screenshot", num);
+			PlayerPrefs.SetInt("Screenshot", screenshotNumber);
 		}
 	}
 }

@@ -19,10 +19,10 @@ public class DistanceCalculate : MonoBehaviour
     void Update()
     {
         float currentDistance = Vector3.Distance (player.position, kid.position);
-        float tempDist = currentDistance / initialDistance;
+        float distanceRatio = currentDistance / initialDistance;
         // Half the ratio is shown, so the bar starts at 0.5 and reads 1 at twice the starting
         // distance.
-        Bar_Fill.fillAmount = tempDist / 2;
-        distanceSlider.value = tempDist / 2;
+        Bar_Fill.fillAmount = distanceRatio / 2;
+        distanceSlider.value = distanceRatio / 2;
     }
 }

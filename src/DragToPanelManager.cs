@@ -23,10 +23,10 @@ public class DragToPanelManager : MonoBehaviour
     {
         // Children found here are appended to whatever was assigned in the Inspector, so a
         // container listed there too is counted twice.
-        foreach (DropMe G in this.gameObject.GetComponentsInChildren<DropMe>())
+        foreach (DropMe container in this.gameObject.GetComponentsInChildren<DropMe>())
         {
-            DropImageContainers.Add(G);
-            G.DPM = this;
+            DropImageContainers.Add(container);
+            container.DPM = this;
         }
 
         DI_ContainerCount = DropImageContainers.Count;

@@ -122,7 +122,7 @@ public class EnemyAI_Alternate : MonoBehaviour
     public GameObject[] partners;
     public bool partnersAlerted;
 
-    private SpriteRenderer[] s;
+    private SpriteRenderer[] spriteRenderers;
 
     private Transform _transform;
     private Rigidbody cacheRigibody;
@@ -610,8 +610,8 @@ public class EnemyAI_Alternate : MonoBehaviour
                 nma.enabled = false;
             }
 
-            s = gameObject.GetComponentsInChildren<SpriteRenderer> ();
-            foreach (SpriteRenderer sprr in s) {
+            spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer> ();
+            foreach (SpriteRenderer sprr in spriteRenderers) {
                 // Only children named exactly radarSprite are hidden.
                 if (sprr.transform.name == "radarSprite") {
                     sprr.transform.gameObject.SetActive (false);

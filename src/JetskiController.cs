@@ -106,20 +106,20 @@ public class JetskiController : MonoBehaviour {
     /// <summary>
     /// These setters are meant for UI buttons: true on press, false on release.
     /// </summary>
-    public void _b_bMoveAhead(bool _b)
+    public void _b_bMoveAhead(bool pressed)
     {
-        _b_MoveAhead = _b;
+        _b_MoveAhead = pressed;
     }
-    public void _b_bMoveBack(bool _b)
+    public void _b_bMoveBack(bool pressed)
     {
-        _b_MoveBack = _b;
+        _b_MoveBack = pressed;
     }
-    public void _b_bMoveLeft(bool _b)
+    public void _b_bMoveLeft(bool pressed)
     {
-        _b_MoveLeft = _b;
+        _b_MoveLeft = pressed;
     }
-    public void _b_bMoveRight(bool _b)
+    public void _b_bMoveRight(bool pressed)
     {
-        _b_MoveRight = _b;
+        _b_MoveRight = pressed;
     }
 }

@@ -71,15 +71,15 @@ public class LerpMaterial : MonoBehaviour
 			currentTime += 1 * Time.deltaTime;
 			float TimeFromLerpStart = currentTime - LerpStartTime;
 			float percentageCompleteOfLerp = TimeFromLerpStart / timeTakenDuringLerp;
-			float mColor = Mathf.Lerp (1, 0, percentageCompleteOfLerp);
+			float alpha = Mathf.Lerp (1, 0, percentageCompleteOfLerp);
 
 
 			Color c = initialMaterial.color;
-			c.a = mColor;
+			c.a = alpha;
 			initialMaterial.color = c;
 
 			c = finalMaterial.color;
-			c.a = 1 - mColor;
+			c.a = 1 - alpha;
 			finalMaterial.color = c;
 
 			fillBar.fillAmount = percentageCompleteOfLerp;

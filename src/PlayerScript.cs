@@ -349,12 +349,12 @@ public class PlayerScript : MonoBehaviour
         {
             if (!enemy.GetComponent<EnemyAI_Alternate>().isDead)
             {
-                float temp = Vector3.Distance(enemy.transform.position, this._transform.position);
+                float distance = Vector3.Distance(enemy.transform.position, this._transform.position);
 
                 // An enemy farther than the starting closestDistance of 100 is never chosen.
-                if (temp < closestDistance)
+                if (distance < closestDistance)
                 {
-                    closestDistance = temp;
+                    closestDistance = distance;
                     currentFireTarget = enemy;
                 }
             }

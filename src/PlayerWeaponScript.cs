@@ -98,11 +98,11 @@ public class PlayerWeaponScript : MonoBehaviour
         {
             // The impulse is sqrt(9.8 * (distance - 1.5)). For example, a distance of 11.5 gives
             // sqrt(98), about 9.9.
-            float ch = Mathf.Sqrt(9.8f * (distance-1.5f)) ;
+            float impulse = Mathf.Sqrt(9.8f * (distance-1.5f)) ;
             // The origin is tilted 45 degrees upward only to aim the lob. It is reset right after,
             // so later raycasts fire straight ahead.
             fireRaycastOrigin.localRotation = Quaternion.Euler(-45, 0, 0);
-            throwObject.GetComponent<Rigidbody>().AddForce(fireRaycastOrigin.forward * ch, ForceMode.Impulse);
+            throwObject.GetComponent<Rigidbody>().AddForce(fireRaycastOrigin.forward * impulse, ForceMode.Impulse);
             fireRaycastOrigin.localRotation = Quaternion.Euler(0, 0, 0);
 
         }

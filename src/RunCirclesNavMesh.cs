@@ -33,14 +33,14 @@ public class RunCirclesNavMesh : MonoBehaviour {
         aicc.target = waypoint[currentWaypoint].transform;
 	}
 
-    public void isStop(bool no)
+    public void isStop(bool allow)
     {
-        allowStop = no;
+        allowStop = allow;
     }
 
-    public void SetStopPoint(int no)
+    public void SetStopPoint(int index)
     {
-        stopWaypoint = no;
+        stopWaypoint = index;
     }
 
     void OnEnable()

@@ -11,7 +11,7 @@ public class TrafficPool : MonoBehaviour
     public GameObject[] objectsToPool;
     public int amountToPool;
     public GameObject poolStartPos;
-    int temp;
+    int nextPrefabIndex;
 
     void Awake()
     {
@@ -23,11 +23,11 @@ public class TrafficPool : MonoBehaviour
         for (int i = 0; i < amountToPool; i++)
         {
             // Prefabs are used in turn. For example, 3 prefabs and 7 objects give A B C A B C A.
-            GameObject obj = Instantiate(objectsToPool[temp], transform.position, transform.rotation);
-            temp++;
-            if(temp >= objectsToPool.Length)
+            GameObject obj = Instantiate(objectsToPool[nextPrefabIndex], transform.position, transform.rotation);
+            nextPrefabIndex++;
+            if(nextPrefabIndex >= objectsToPool.Length)
             {
-                temp = 0;
+                nextPrefabIndex = 0;
             }
             // Parented so localPosition values in Shoot and PooledTrack are relative to the pool.
             obj.transform.parent = transform;

@@ -9,16 +9,16 @@ public class exit : MonoBehaviour
     public bool exitcall;
     public GameObject Player;
     public bool closepanel;
-    public static GameObject instanc;
+    public static GameObject instance;
 
     void Start()
     {
         // Only the first exit object survives scene changes; later copies are destroyed but still
         // run the rest of Start.
-        if (instanc == null)
+        if (instance == null)
         {
             DontDestroyOnLoad(this.gameObject);
-            instanc = this.gameObject;
+            instance = this.gameObject;
         }
         else
         {

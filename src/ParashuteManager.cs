@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class ParashuteManager : MonoBehaviour {
 
     Rigidbody _rb;
-    float RotateSpeed = 60f;
+    float PushForce = 60f;
     public Text _t_speed;
 
     // Use this for initialization
@@ -24,8 +24,8 @@ public class ParashuteManager : MonoBehaviour {
         ParashuteBehaviour();
 
         // The same tilt value drives both X and Z, so tilting pushes diagonally.
-        _rb.AddForce(   ( Input.acceleration.x) * RotateSpeed , 0,
-            (Input.acceleration.x) * RotateSpeed);
+        _rb.AddForce(   ( Input.acceleration.x) * PushForce , 0,
+            (Input.acceleration.x) * PushForce);
     }
 
     void ParashuteBehaviour()
@@ -33,35 +33,35 @@ public class ParashuteManager : MonoBehaviour {
         // All three branches add the same force; with zero tilt it adds nothing.
         if (Input.acceleration.x > 0)
         {
-            _rb.AddForce(Input.acceleration.x * RotateSpeed, 0, 0);
+            _rb.AddForce(Input.acceleration.x * PushForce, 0, 0);
 
         }
         else if (Input.acceleration.x < 0)
         {
-            _rb.AddForce(Input.acceleration.x * RotateSpeed, 0, 0);
+            _rb.AddForce(Input.acceleration.x * PushForce, 0, 0);
         }
         else
         {
-            _rb.AddForce(Input.acceleration.x * RotateSpeed, 0, 0);
+            _rb.AddForce(Input.acceleration.x * PushForce, 0, 0);
 
             
         }
         if (Input.GetKey(KeyCode.LeftArrow))
         {
-            // Keys push at a fixed 2 × RotateSpeed = 120 force units for editor testing.
-            _rb.AddForce(-2 * RotateSpeed, 0, 0);
+            // Keys push at a fixed 2 × PushForce = 120 force units for editor testing.
+            _rb.AddForce(-2 * PushForce, 0, 0);
         }
         if (Input.GetKey(KeyCode.RightArrow))
         {
-            _rb.AddForce( 2 * RotateSpeed, 0, 0);
+            _rb.AddForce( 2 * PushForce, 0, 0);
         }
         if (Input.GetKey(KeyCode.UpArrow))
         {
-            _rb.AddForce(0, 0, 2 * RotateSpeed);
+            _rb.AddForce(0, 0, 2 * PushForce);
         }
         if (Input.GetKey(KeyCode.DownArrow))
         {
-            _rb.AddForce( 0, 0, -2 * RotateSpeed);
+            _rb.AddForce( 0, 0, -2 * PushForce);
         }
     }
 }
